@@ -9,7 +9,7 @@ public class DustAnim : MonoBehaviour {
 	public float speed;
 	public float height;
 	public float width;
-	public Camera cam;
+	public UnityEngine.Camera cam;
 	// Use this for initialization
 	void Start () {
 		offset = 0;

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DebuggerX
+{
+	public static void Log (object message)
+	{
+		Debug.Log (message);
+	}
+}
