@@ -106,7 +106,8 @@ namespace UnityEngine
 		static HashSet<KeyCode> before = new HashSet<KeyCode> ();
 		static HashSet<KeyCode> down = new HashSet<KeyCode> (), up = new HashSet<KeyCode> ();
 		internal static bool[] mouseHeld = new bool[3], mouseOnce = new bool[3];
-		static bool[] mouseBefore = new bool[3], mouseDown = new bool[3];
+		internal static bool[] mouseBefore = new bool[3];
+		static bool[] mouseDown = new bool[3];
 		public static Vector3 mousePosition { get; internal set; }
 		public static Vector3 acceleration { get; internal set; }
 		internal static Touch[] touchList = new Touch[0];
@@ -147,14 +148,14 @@ namespace UnityEngine
 
 		internal static void EndFrame ()
 		{
+			before = new HashSet<KeyCode> (held);
 			held.ExceptWith (once);
 			once.Clear ();
-			before = new HashSet<KeyCode> (held);
 			for (int i = 0; i < 3; i++) {
+				mouseBefore [i] = mouseHeld [i];
 				if (mouseOnce [i])
 					mouseHeld [i] = false;
 				mouseOnce [i] = false;
-				mouseBefore [i] = mouseHeld [i];
 			}
 		}
 

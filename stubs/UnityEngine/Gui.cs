@@ -69,14 +69,22 @@ namespace UnityEngine
 
 		internal static Drawn Record (string kind, Rect rect, string text, Texture image, GUIStyle style)
 		{
+			// inside an area the rect is relative to it
+			Vector2 o = GUILayout.Origin ();
+			rect = new Rect (rect.x + o.x, rect.y + o.y, rect.width, rect.height);
 			Drawn d = new Drawn { kind = kind, rect = rect, text = text ?? string.Empty, image = image, style = style, enabled = enabled };
 			drawn.Add (d);
 			return d;
 		}
 
+		// the first button under the click takes it
 		static bool Clicked (Drawn d)
 		{
-			return d.enabled && ((click.HasValue && d.rect.Contains (click.Value)) || (clickText != null && clickText == d.text));
+			if (!d.enabled || !((click.HasValue && d.rect.Contains (click.Value)) || (clickText != null && clickText == d.text)))
+				return false;
+			click = null;
+			clickText = null;
+			return true;
 		}
 
 		public static bool Button (Rect r, string text) { return Clicked (Record ("Button", r, text, null, skin.button)); }
@@ -94,7 +102,7 @@ namespace UnityEngine
 		{
 			int index = fields++;
 			Drawn d = Record ("TextField", r, text, null, skin.textField);
-			if (click.HasValue && r.Contains (click.Value))
+			if (click.HasValue && d.rect.Contains (click.Value))
 				focus = index;
 			if (typed != null && (focus == index || (focus < 0 && index == 0))) {
 				d.text = typed;
@@ -109,19 +117,25 @@ namespace UnityEngine
 		internal class Group
 		{
 			public Rect area;
-			public bool horizontal;
+			public bool horizontal, isArea;
 			public float x, y, w, h;
 		}
 		internal static Stack<Group> groups = new Stack<Group> ();
 		const float width = 120, height = 24;
 
 		static Group Top { get { return groups.Count > 0 ? groups.Peek () : new Group { area = new Rect (0, 0, Screen.width, Screen.height) }; } }
+		internal static Vector2 Origin ()
+		{
+			Group a = groups.FirstOrDefault (g => g.isArea);
+			return a == null ? Vector2.zero : new Vector2 (a.area.x, a.area.y);
+		}
 
 		// places each control after the one before it: side by side in a horizontal group, else below
 		static Rect Next ()
 		{
 			Group g = Top;
-			Rect r = new Rect (g.area.x + g.x, g.area.y + g.y, width, height);
+			Vector2 o = Origin ();
+			Rect r = new Rect (g.area.x + g.x - o.x, g.area.y + g.y - o.y, width, height);
 			Advance (g, width, height);
 			return r;
 		}
@@ -136,7 +150,11 @@ namespace UnityEngine
 			}
 		}
 
-		public static void BeginArea (Rect r) { groups.Push (new Group { area = r }); }
+		public static void BeginArea (Rect r)
+		{
+			Vector2 o = Origin ();
+			groups.Push (new Group { area = new Rect (r.x + o.x, r.y + o.y, r.width, r.height), isArea = true });
+		}
 		public static void EndArea () { if (groups.Count > 0) groups.Pop (); }
 		public static void BeginHorizontal (params GUILayoutOption[] options)
 		{

@@ -91,6 +91,7 @@ namespace EngineHost
 			Input.mousePosition = new Vector3 (x, Screen.height - y, 0);
 			Input.mouseHeld [0] = true;
 			Input.mouseOnce [0] = true;
+			Input.mouseBefore [0] = false;
 		}
 		public static void Click (Drawn control) { Click (control.rect.center.x, control.rect.center.y); }
 		// a click in the next frame on the button that shows this text
