@@ -13,6 +13,7 @@ namespace EngineHost
 		public static void Reset (int width = 800, int height = 600)
 		{
 			Scene.Reset ();
+			Scene.loads = 0;
 			Time.Reset ();
 			Input.Reset ();
 			Network.Reset ();
@@ -80,6 +81,7 @@ namespace EngineHost
 			Input.held.Add (key);
 			Input.once.Add (key);
 		}
+		public static void Press (string keyName) { Press (Input.KeyFromName (keyName)); }
 		public static void Touches (params Touch[] touches) { Input.touchList = touches; }
 		public static void Acceleration (Vector3 value) { Input.acceleration = value; }
 		public static RuntimePlatform Platform { set { Application.platform = value; } }
@@ -104,6 +106,8 @@ namespace EngineHost
 		public static List<string> Log { get { return Debug.log; } }
 		public static bool Quit { get { return Application.quit; } }
 		public static int PendingLevel { get { return Scene.pendingLevel; } }
+		// how many levels have loaded since the start
+		public static int Loads { get { return Scene.loads; } }
 
 		public static List<SentRPC> Sent { get { return Network.sent; } }
 		// runs an RPC here, on the same view, as another peer would run it on its copy

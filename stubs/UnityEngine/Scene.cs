@@ -33,7 +33,7 @@ namespace UnityEngine
 		static List<Coroutine> coroutines = new List<Coroutine> ();
 		static List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>> ();
 		internal static Dictionary<int, Action> builders = new Dictionary<int, Action> ();
-		internal static int pendingLevel = -1;
+		internal static int pendingLevel = -1, loads;
 		static AsyncOperation pendingOp;
 
 		internal static IEnumerable<GameObject> Live ()
@@ -238,6 +238,7 @@ namespace UnityEngine
 				DestroyNow (g);
 			doomed.RemoveAll (d => d.Key.destroyed);
 			Application.loadedLevel = index;
+			loads++;
 			build ();
 			if (pendingOp != null)
 				pendingOp.isDone = true;
