@@ -330,8 +330,9 @@ public class BikeControl : MonoBehaviour
 					if (singleGameMode == "TimeTrial" && levelTimerBool) {
 						if (levelTime > 0) {
 							levelTime -= Time.deltaTime;
-						} else {
+						} else if (!singleGameOverBool) {
 							GameOver ();
+							singleGameOverBool = true;
 						}
 					}
 					if (timer < 0.5f) {
