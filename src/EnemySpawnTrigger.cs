@@ -39,9 +39,8 @@ public class EnemySpawnTrigger : MonoBehaviour {
 	{
 		foreach (Transform t in pos)
 		{
-			// The random choice is never used; every spawn uses the first bike prefab.
 			selBike = Random.Range(0,2);
-			clone = (GameObject)Instantiate (bike[0],t.position, t.rotation);
+			clone = (GameObject)Instantiate (bike[selBike],t.position, t.rotation);
 			script=(EnemyBikeAIPhyx)clone.GetComponent(typeof(EnemyBikeAIPhyx));
 			script.waypoints=waypoints;
 			script.maxSpeed=bikeMaxSpeed;

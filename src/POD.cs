@@ -115,7 +115,5 @@ public class POD : MonoBehaviour {
 			g.rigidbody.isKinematic=false;
 			g.rigidbody.AddExplosionForce(100,new Vector3(transform.position.x,transform.position.y,transform.position.z),0,300);
 		}
-		 // Together with the award at cleanup, a destroyed pod gives 10 points twice.
-		 target.GetComponent<BikeControl>().ObjectDestroyed(10);
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using EngineHost;
 using UnityEngine;
 using Xunit;
@@ -28,6 +29,31 @@ public abstract class SceneTest
 		Add<MeshRenderer> (go);
 		return go;
 	}
+
+	protected static GameObject BulletPrefab (string name)
+	{
+		GameObject prefab = Host.Prefab (name);
+		Add<Rigidbody> (prefab);
+		Add<AudioSource> (prefab);
+		Add<MeshRenderer> (prefab);
+		Bullet bullet = Add<Bullet> (prefab);
+		bullet.speed = 100;
+		bullet.lifeTime = 10;
+		bullet.explosion = Add<ParticleEmitter> (Make ("Explosion", prefab));
+		return prefab;
+	}
+
+	protected static GameObject[] Pieces (GameObject parent)
+	{
+		return new[] { Make ("Piece0", parent), Make ("Piece1", parent) };
+	}
+
+	protected static void AssertFlying (GameObject[] pieces)
+	{
+		Assert.All (pieces, p => Assert.True (!p.rigidbody.isKinematic && p.rigidbody.velocity.sqrMagnitude > 0));
+	}
+
+	protected static string Points () { return Host.Drawn.First (d => d.text.StartsWith ("Points: ")).text; }
 
 	// the player's bike as a level holds it, tagged Player, at rest
 	protected static BikeControl Bike ()

@@ -7,19 +7,6 @@ using Xunit;
 
 public class WeaponTests : SceneTest
 {
-	static GameObject BulletPrefab (string name)
-	{
-		GameObject prefab = Host.Prefab (name);
-		Add<Rigidbody> (prefab);
-		Add<AudioSource> (prefab);
-		Add<MeshRenderer> (prefab);
-		Bullet bullet = Add<Bullet> (prefab);
-		bullet.speed = 100;
-		bullet.lifeTime = 10;
-		bullet.explosion = Add<ParticleEmitter> (Make ("Explosion", prefab));
-		return prefab;
-	}
-
 	GunScript Guns (out BikeControl bike)
 	{
 		Admin ("Single").selectedWeapon = 1;
