@@ -95,9 +95,7 @@ public class EnemyBikeAI : MonoBehaviour {
             }
         }
 
-        // This checks world Z velocity, not speed. Moving along negative Z or sideways also stops
-        // the animation.
-        if (navigator.velocity.z < 0.5f)           //Enemy is stopped in his tracks due to obstacle
+        if (navigator.velocity.magnitude < 0.5f)           //Enemy is stopped in his tracks due to obstacle
         {
             this.animation.Stop();              //Stop the animation
         }

@@ -204,6 +204,7 @@ namespace UnityEngine
 		public Component GetComponent (string type) { return owner.GetComponent (type); }
 		public Component GetComponentInChildren (Type type) { return owner.GetComponentInChildren (type); }
 		public T[] GetComponentsInChildren<T> () where T : Component { return owner.GetComponentsInChildren<T> (); }
+		public void SendMessage (string methodName) { owner.SendMessage (methodName); }
 		public void SendMessage (string methodName, object value) { owner.SendMessage (methodName, value); }
 		public void SendMessageUpwards (string methodName, object value) { owner.SendMessageUpwards (methodName, value); }
 
