@@ -143,8 +143,10 @@ public int unlockedLevel;
 	public void Update ()
 	{
 		if (Input.GetKeyUp (KeyCode.Escape)) {
-			// Escape always takes the single-player exit, even from the multiplayer list.
-			BackToMainMenu ();
+			if (adminScript.matchType == "Multi")
+				BackToMainMenuMulti ();
+			else
+				BackToMainMenu ();
 		}
 	}
 

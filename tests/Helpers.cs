@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Object = UnityEngine.Object;
 using EngineHost;
 using UnityEngine;
 using Xunit;
@@ -36,6 +37,7 @@ public abstract class SceneTest
 		Add<Rigidbody> (prefab);
 		Add<AudioSource> (prefab);
 		Add<MeshRenderer> (prefab);
+		Add<NetworkView> (prefab);
 		Bullet bullet = Add<Bullet> (prefab);
 		bullet.speed = 100;
 		bullet.lifeTime = 10;
@@ -86,6 +88,67 @@ public abstract class SceneTest
 		bike.chipsTex = Tex ("chips");
 		bike.engineClip = new AudioClip { name = "engine", length = 2 };
 		bike.multiHealth = 100;
+		bike.torqueValDef = 100;
+		bike.steerAng = 10;
+		bike.maxVelocity = 50;
+		return bike;
+	}
+
+	// the bike's guns as W1 describes them: GunScript three levels below the bike, spawn points two
+	protected static GunScript Guns (BikeControl bike)
+	{
+		GameObject gun = Make ("Gun", Make ("Mount", Make ("Turret", bike.gameObject)));
+		Add<AudioSource> (gun).clip = new AudioClip { length = 1 };
+		GunScript script = Add<GunScript> (gun);
+		script.body = bike.rigidbody;
+		script.gun = Enumerable.Range (0, 6).Select (i => Make ("Gun" + i, gun)).ToArray ();
+		script.muzzle = Enumerable.Range (0, 6).Select (i => Make ("Muzzle" + i, gun)).ToArray ();
+		foreach (GameObject m in script.muzzle) {
+			Add<ParticleEmitter> (m);
+			m.SetActive (false);
+		}
+		Rigidbody[] bullets = Enumerable.Range (0, 3).Select (i => BulletPrefab ("Bullet" + i).rigidbody).ToArray ();
+		for (int i = 0; i < 2; i++) {
+			GameObject spawn = Make ("Spawn" + i, Make ("Barrel" + i, bike.gameObject));
+			spawn.transform.localEulerAngles = new Vector3 (0, 90 * i, 0);
+			PlayerAttack attack = Add<PlayerAttack> (spawn);
+			attack.bullet = bullets;
+			attack.par = bike.gameObject;
+			script.bulletSpawn.Add (spawn.transform);
+		}
+		script.fps = Make ("FPS", bike.gameObject);
+		script.cam = Make ("Cam", bike.gameObject);
+		script.bulletTimers = new[] { 0.05f, 0.05f, 0.05f };
+		foreach (string name in new[] { "FireButton", "UpButton", "DownButton" })
+			Add<GUITexture> (Make (name));
+		GameObject.Find ("FireButton").transform.position = new Vector3 (0.9f, 0.1f, 0);
+		GameObject.Find ("UpButton").transform.position = new Vector3 (0.1f, 0.9f, 0);
+		GameObject.Find ("DownButton").transform.position = new Vector3 (0.1f, 0.1f, 0);
+		foreach (GUITexture t in Object.FindObjectsOfType (typeof(GUITexture)))
+			t.transform.localScale = new Vector3 (0.1f, 0.1f, 1);
+		return script;
+	}
+
+	protected static BikeControlSingle EarlyBike ()
+	{
+		Admin ("Single");
+		GameObject go = Make ("EarlyBike");
+		go.tag = "Player";
+		Add<Rigidbody> (go);
+		Add<NetworkView> (go);
+		BikeControlSingle bike = Add<BikeControlSingle> (go);
+		bike.frontWheel1 = Add<WheelCollider> (Make ("Front", go));
+		bike.rearWheel1 = Add<WheelCollider> (Make ("Rear", go));
+		bike.hud = Shown ("Hud", go);
+		bike.hud2 = Shown ("Hud2", go);
+		bike.hud3 = Shown ("Hud3", go);
+		bike.hudTex = Textures ("hud", 5);
+		bike.healthBar = Make ("Bar", go);
+		bike.destructionParticle = Make ("Destruction", go);
+		bike.guiSkin = new GUISkin ();
+		bike.objectiveSkin = new GUISkin ();
+		bike.fadeOutTexture = Tex ("fade");
+		bike.dropShip = IdleShip ();
 		bike.torqueValDef = 100;
 		bike.steerAng = 10;
 		bike.maxVelocity = 50;

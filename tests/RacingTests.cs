@@ -232,32 +232,6 @@ public class RacingTests : SceneTest
 		Assert.False (player);
 	}
 
-	BikeControlSingle EarlyBike ()
-	{
-		Admin ("Single");
-		GameObject go = Make ("EarlyBike");
-		go.tag = "Player";
-		Add<Rigidbody> (go);
-		Add<NetworkView> (go);
-		BikeControlSingle bike = Add<BikeControlSingle> (go);
-		bike.frontWheel1 = Add<WheelCollider> (Make ("Front", go));
-		bike.rearWheel1 = Add<WheelCollider> (Make ("Rear", go));
-		bike.hud = Shown ("Hud", go);
-		bike.hud2 = Shown ("Hud2", go);
-		bike.hud3 = Shown ("Hud3", go);
-		bike.hudTex = Textures ("hud", 5);
-		bike.healthBar = Make ("Bar", go);
-		bike.destructionParticle = Make ("Destruction", go);
-		bike.guiSkin = new GUISkin ();
-		bike.objectiveSkin = new GUISkin ();
-		bike.fadeOutTexture = Tex ("fade");
-		bike.dropShip = IdleShip ();
-		bike.torqueValDef = 100;
-		bike.steerAng = 10;
-		bike.maxVelocity = 50;
-		return bike;
-	}
-
 	[Fact]
 	public void R5_EarlyBike ()
 	{

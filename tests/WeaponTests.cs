@@ -7,49 +7,14 @@ using Xunit;
 
 public class WeaponTests : SceneTest
 {
-	GunScript Guns (out BikeControl bike)
-	{
-		Admin ("Single").selectedWeapon = 1;
-		bike = Bike ();
-		GameObject gun = Make ("Gun", Make ("Mount", Make ("Turret", bike.gameObject)));
-		Add<AudioSource> (gun).clip = new AudioClip { length = 1 };
-		GunScript script = Add<GunScript> (gun);
-		script.body = bike.rigidbody;
-		script.gun = Enumerable.Range (0, 6).Select (i => Make ("Gun" + i, gun)).ToArray ();
-		script.muzzle = Enumerable.Range (0, 6).Select (i => Make ("Muzzle" + i, gun)).ToArray ();
-		foreach (GameObject m in script.muzzle) {
-			Add<ParticleEmitter> (m);
-			m.SetActive (false);
-		}
-		Rigidbody[] bullets = Enumerable.Range (0, 3).Select (i => BulletPrefab ("Bullet" + i).rigidbody).ToArray ();
-		for (int i = 0; i < 2; i++) {
-			GameObject spawn = Make ("Spawn" + i, gun);
-			spawn.transform.localEulerAngles = new Vector3 (0, 90 * i, 0);
-			PlayerAttack attack = Add<PlayerAttack> (spawn);
-			attack.bullet = bullets;
-			attack.par = bike.gameObject;
-			script.bulletSpawn.Add (spawn.transform);
-		}
-		script.fps = Make ("FPS", bike.gameObject);
-		script.cam = Make ("Cam", bike.gameObject);
-		script.bulletTimers = new[] { 0.05f, 0.05f, 0.05f };
-		foreach (string name in new[] { "FireButton", "UpButton", "DownButton" })
-			Add<GUITexture> (Make (name));
-		GameObject.Find ("FireButton").transform.position = new Vector3 (0.9f, 0.1f, 0);
-		GameObject.Find ("UpButton").transform.position = new Vector3 (0.1f, 0.9f, 0);
-		GameObject.Find ("DownButton").transform.position = new Vector3 (0.1f, 0.1f, 0);
-		foreach (GUITexture t in Object.FindObjectsOfType (typeof(GUITexture)))
-			t.transform.localScale = new Vector3 (0.1f, 0.1f, 1);
-		return script;
-	}
-
 	static Bullet[] Shots () { return Object.FindObjectsOfType (typeof(Bullet)).Cast<Bullet> ().ToArray (); }
 
 	[Fact]
 	public void W1_FiringTheChosenGuns ()
 	{
-		BikeControl bike;
-		GunScript guns = Guns (out bike);
+		Admin ("Single").selectedWeapon = 1;
+		BikeControl bike = Bike ();
+		GunScript guns = Guns (bike);
 		Host.Hold (KeyCode.Space);
 		Host.Frames (2);
 		Assert.Equal (new[] { false, false, true, true, false, false }, guns.gun.Select (g => g.activeSelf));
@@ -94,7 +59,9 @@ public class WeaponTests : SceneTest
 
 		Host.Reset ();
 		Host.Platform = RuntimePlatform.Android;
-		guns = Guns (out bike);
+		Admin ("Single").selectedWeapon = 1;
+		bike = Bike ();
+		guns = Guns (bike);
 		GameObject stick = Make ("Joystick");
 		Add<GUITexture> (stick);
 		bike.joystickCntrl = Add<Joystick> (stick);

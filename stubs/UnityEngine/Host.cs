@@ -115,10 +115,7 @@ namespace EngineHost
 		public static void Deliver (NetworkView view, string name, params object[] args) { view.Run (name, args); }
 		public static NetworkPlayer Player (string guid) { return new NetworkPlayer { guid = guid }; }
 		public static void Connected (NetworkPlayer other) { Network.connections.Add (other); }
-		// another player's copy of a prefab, its views owned by that player
-		public static UnityEngine.Object InstantiateFor (NetworkPlayer owner, UnityEngine.Object prefab, Vector3 position, Quaternion rotation)
-		{
-			return Network.InstantiateFor (owner, prefab, position, rotation);
-		}
+		// makes an object another player's: its views are owned by that player
+		public static void Own (GameObject go, NetworkPlayer owner) { Network.Own (go, owner); }
 	}
 }

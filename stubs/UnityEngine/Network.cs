@@ -44,11 +44,10 @@ namespace UnityEngine
 
 	public class NetworkView : Behaviour
 	{
-		public NetworkViewID viewID = new NetworkViewID { id = Network.nextId++ };
+		public NetworkViewID viewID = new NetworkViewID { id = Network.nextId++, owner = Network.player };
 		Component watched;
 		public Component observed { get { return watched ?? transform; } set { watched = value; } }
-		// a view made in the scene, not by a player, counts as this peer's
-		public bool isMine { get { return viewID.owner.guid == null || viewID.owner.guid == Network.player.guid; } }
+		public bool isMine { get { return viewID.owner.guid == Network.player.guid; } }
 
 		public void RPC (string name, RPCMode mode, params object[] args)
 		{
@@ -133,16 +132,15 @@ namespace UnityEngine
 		// copies the prefab and gives the copy's views new ids owned by this player
 		public static Object Instantiate (Object prefab, Vector3 position, Quaternion rotation, int group)
 		{
-			return InstantiateFor (player, prefab, position, rotation);
+			Object copy = Object.Instantiate (prefab, position, rotation);
+			Own (copy as GameObject ?? ((Component)copy).gameObject, player);
+			return copy;
 		}
 
-		internal static Object InstantiateFor (NetworkPlayer owner, Object prefab, Vector3 position, Quaternion rotation)
+		internal static void Own (GameObject go, NetworkPlayer owner)
 		{
-			Object copy = Object.Instantiate (prefab, position, rotation);
-			GameObject go = copy as GameObject ?? ((Component)copy).gameObject;
 			foreach (NetworkView v in go.Tree ().SelectMany (g => g.components).OfType<NetworkView> ())
-				v.viewID = new NetworkViewID { id = nextId++, owner = owner };
-			return copy;
+				v.viewID = new NetworkViewID { id = v.viewID.id, owner = owner };
 		}
 
 		public static void Destroy (NetworkViewID viewID)
@@ -153,7 +151,8 @@ namespace UnityEngine
 		}
 		public static void Destroy (GameObject go) { Object.Destroy (go); }
 
-		public static void RemoveRPCs (NetworkPlayer owner) { sent.RemoveAll (r => r.sender.guid == owner.guid); }
+		// the RPCs that the player sent or that its objects' views carry
+		public static void RemoveRPCs (NetworkPlayer owner) { sent.RemoveAll (r => r.sender.guid == owner.guid || r.view.viewID.owner.guid == owner.guid); }
 		public static void RemoveRPCs (NetworkPlayer owner, int group) { RemoveRPCs (owner); }
 
 		public static void DestroyPlayerObjects (NetworkPlayer owner)
