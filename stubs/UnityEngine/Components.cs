@@ -57,7 +57,6 @@ namespace UnityEngine
 	}
 	public class BoxCollider : Collider { }
 	public class MeshCollider : Collider { }
-	public class SphereCollider : Collider { }
 
 	public class Collision
 	{
@@ -72,21 +71,16 @@ namespace UnityEngine
 		public Vector3 moveDirection;
 	}
 
-	public struct WheelHit
-	{
-		public Vector3 point;
-		public Collider collider;
-	}
+	public struct WheelHit { }
 
 	public class WheelCollider : Collider
 	{
-		public float motorTorque, brakeTorque, steerAngle, radius = 0.5f;
+		public float motorTorque, brakeTorque, steerAngle;
 		public bool isGrounded;
 	}
 
 	public class CharacterController : Collider
 	{
-		public bool isGrounded;
 		public CollisionFlags Move (Vector3 motion)
 		{
 			transform.position += motion;
@@ -131,7 +125,6 @@ namespace UnityEngine
 		public Texture mainTexture;
 		public Vector2 mainTextureScale = new Vector2 (1, 1), mainTextureOffset;
 		public Shader shader;
-		public Color color = Color.white;
 	}
 
 	public class Renderer : Component
@@ -313,7 +306,6 @@ namespace UnityEngine
 	{
 		public Texture texture;
 		public Rect pixelInset;
-		public Color color = Color.white;
 		// placed as the engine places GUI elements: its position in viewport units, its scale a share of the screen
 		public Rect GetScreenRect ()
 		{
@@ -327,7 +319,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public bool orthographic;
-		public float orthographicSize = 5, fieldOfView = 60, depth;
+		public float orthographicSize = 5;
 		public Matrix4x4 projectionMatrix = Matrix4x4.identity;
 		public Matrix4x4 worldToCameraMatrix {
 			get {

@@ -16,12 +16,10 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float fixedDeltaTime { get { return step; } }
 		public static float time { get { return (float)now; } }
-		public static int frameCount { get; private set; }
 		internal static void Advance ()
 		{
 			deltaTime = step * timeScale;
 			now += deltaTime;
-			frameCount++;
 		}
 		internal static void Reset ()
 		{
@@ -29,7 +27,6 @@ namespace UnityEngine
 			now = 0;
 			timeScale = 1;
 			deltaTime = 0;
-			frameCount = 0;
 		}
 	}
 
@@ -52,12 +49,11 @@ namespace UnityEngine
 		public static int loadedLevel { get; internal set; }
 		internal static bool quit;
 		public static void Quit () { quit = true; }
-		public static void LoadLevel (int index) { Scene.LoadLevel (index, null); }
+		public static void LoadLevel (int index) { Scene.LoadLevel (index); }
 		public static AsyncOperation LoadLevelAsync (int index)
 		{
-			AsyncOperation op = new AsyncOperation ();
-			Scene.LoadLevel (index, op);
-			return op;
+			Scene.LoadLevel (index);
+			return new AsyncOperation ();
 		}
 	}
 
@@ -94,7 +90,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 	}
@@ -104,7 +99,7 @@ namespace UnityEngine
 		internal static Dictionary<string, float> axes = new Dictionary<string, float> ();
 		internal static HashSet<KeyCode> held = new HashSet<KeyCode> (), once = new HashSet<KeyCode> ();
 		static HashSet<KeyCode> before = new HashSet<KeyCode> ();
-		static HashSet<KeyCode> down = new HashSet<KeyCode> (), up = new HashSet<KeyCode> ();
+		static HashSet<KeyCode> up = new HashSet<KeyCode> ();
 		internal static bool[] mouseHeld = new bool[3], mouseOnce = new bool[3];
 		internal static bool[] mouseBefore = new bool[3];
 		static bool[] mouseDown = new bool[3];
@@ -119,7 +114,6 @@ namespace UnityEngine
 		}
 		public static bool GetKey (KeyCode key) { return held.Contains (key); }
 		public static bool GetKey (string name) { return held.Contains (KeyFromName (name)); }
-		public static bool GetKeyDown (KeyCode key) { return down.Contains (key); }
 		public static bool GetKeyUp (KeyCode key) { return up.Contains (key); }
 		public static bool GetMouseButton (int button) { return mouseHeld [button]; }
 		public static bool GetMouseButtonDown (int button) { return mouseDown [button]; }
@@ -140,7 +134,6 @@ namespace UnityEngine
 
 		internal static void BeginFrame ()
 		{
-			down = new HashSet<KeyCode> (held.Except (before));
 			up = new HashSet<KeyCode> (before.Except (held));
 			for (int i = 0; i < 3; i++)
 				mouseDown [i] = mouseHeld [i] && !mouseBefore [i];
@@ -165,7 +158,6 @@ namespace UnityEngine
 			held.Clear ();
 			once.Clear ();
 			before.Clear ();
-			down.Clear ();
 			up.Clear ();
 			mouseHeld = new bool[3];
 			mouseOnce = new bool[3];

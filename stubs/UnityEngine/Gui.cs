@@ -10,14 +10,13 @@ namespace UnityEngine
 
 	public class GUIStyle
 	{
-		public string name = string.Empty;
 		public int fontSize;
 	}
 
 	public class GUISkin : ScriptableObject
 	{
 		public GUIStyle button = new GUIStyle (), label = new GUIStyle (), box = new GUIStyle (), textField = new GUIStyle ();
-		public GUIStyle[] customStyles = Enumerable.Range (0, 12).Select (i => new GUIStyle { name = "custom" + i }).ToArray ();
+		public GUIStyle[] customStyles = Enumerable.Range (0, 12).Select (i => new GUIStyle ()).ToArray ();
 	}
 
 	public class GUILayoutOption { }

@@ -18,7 +18,6 @@ namespace UnityEngine
 	{
 		public string guid;
 		public string ipAddress { get { return "127.0.0.1"; } }
-		public override string ToString () { return guid; }
 	}
 
 	public struct NetworkViewID
@@ -39,7 +38,6 @@ namespace UnityEngine
 		public RPCMode mode;
 		public object[] args;
 		public NetworkPlayer sender;
-		public override string ToString () { return name + "(" + string.Join (", ", args) + ") to " + mode; }
 	}
 
 	public class NetworkView : Behaviour

@@ -75,7 +75,6 @@ namespace UnityEngine
 		public Transform transform { get { return (Transform)components [0]; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return objTag; } set { objTag = value; } }
-		public int layer;
 		public bool CompareTag (string t) { return objTag == t; }
 
 		internal bool InScene { get { return !destroyed && !transform.root.gameObject.prefab; } }
@@ -171,7 +170,6 @@ namespace UnityEngine
 
 		public static GameObject Find (string name) { return Scene.Live ().FirstOrDefault (g => g.name == name); }
 		public static GameObject FindGameObjectWithTag (string tag) { return Scene.Live ().FirstOrDefault (g => g.tag == tag); }
-		public static GameObject FindWithTag (string tag) { return FindGameObjectWithTag (tag); }
 		public static GameObject[] FindGameObjectsWithTag (string tag) { return Scene.Live ().Where (g => g.tag == tag).ToArray (); }
 	}
 
@@ -222,14 +220,13 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool started;
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine (IEnumerator routine) { return Scene.StartCoroutine (this, routine); }
 	}
 
 	public class ExecuteInEditMode : Attribute { }
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal readonly List<Transform> children = new List<Transform> ();
 		Transform parentT;
@@ -265,7 +262,6 @@ namespace UnityEngine
 		public Transform GetChild (int index) { return children [index]; }
 		public Transform Find (string n) { return children.FirstOrDefault (c => c.name == n); }
 		public Transform FindChild (string n) { return Find (n); }
-		public IEnumerator GetEnumerator () { return children.ToList ().GetEnumerator (); }
 
 		public Vector3 position {
 			get { return parentT == null ? localPosition : parentT.TransformPoint (localPosition); }
@@ -280,7 +276,6 @@ namespace UnityEngine
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler (value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation (value); } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint (Vector3 p)
 		{

@@ -21,11 +21,7 @@ namespace UnityEngine
 		internal float resumeAt;
 		internal bool done;
 	}
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1 : 0; } }
-	}
+	public class AsyncOperation : YieldInstruction { }
 
 	internal static class Scene
 	{
@@ -34,7 +30,6 @@ namespace UnityEngine
 		static List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>> ();
 		internal static Dictionary<int, Action> builders = new Dictionary<int, Action> ();
 		internal static int pendingLevel = -1, loads;
-		static AsyncOperation pendingOp;
 
 		internal static IEnumerable<GameObject> Live ()
 		{
@@ -48,7 +43,6 @@ namespace UnityEngine
 			doomed = new List<KeyValuePair<Object, float>> ();
 			builders = new Dictionary<int, Action> ();
 			pendingLevel = -1;
-			pendingOp = null;
 		}
 
 		// Fields of serializable types start as the engine's serializer leaves them.
@@ -219,11 +213,7 @@ namespace UnityEngine
 				obj.destroyed = true;
 		}
 
-		internal static void LoadLevel (int index, AsyncOperation op)
-		{
-			pendingLevel = index;
-			pendingOp = op;
-		}
+		internal static void LoadLevel (int index) { pendingLevel = index; }
 
 		static void Load ()
 		{
@@ -240,8 +230,6 @@ namespace UnityEngine
 			Application.loadedLevel = index;
 			loads++;
 			build ();
-			if (pendingOp != null)
-				pendingOp.isDone = true;
 		}
 
 		// Instantiate: copies the object's whole tree; references inside it point at the copy's parts.
@@ -270,7 +258,6 @@ namespace UnityEngine
 			GameObject go = new GameObject (src.name, false);
 			map [src] = go;
 			go.tag = src.tag;
-			go.layer = src.layer;
 			foreach (Component c in src.components) {
 				Component copy = (Component)Activator.CreateInstance (c.GetType ());
 				copy.owner = go;
