@@ -110,7 +110,7 @@ namespace UnityEngine
 
 		static List<MonoBehaviour> Running ()
 		{
-			return objects.Where (g => g.InScene && g.activeInHierarchy).SelectMany (g => g.components)
+			return Live ().SelectMany (g => g.components)
 				.OfType<MonoBehaviour> ().Where (b => b.enabled && !b.destroyed).ToList ();
 		}
 
@@ -137,7 +137,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in StillRunning (running))
 				Call (b, "Update");
 			StepCoroutines ();
-			foreach (Component c in objects.Where (g => g.InScene && g.activeInHierarchy).SelectMany (g => g.components).ToList ())
+			foreach (Component c in Live ().SelectMany (g => g.components).ToList ())
 				if (!c.destroyed && (!(c is Behaviour) || ((Behaviour)c).enabled))
 					c.Step (Time.deltaTime);
 			GUI.BeginFrame ();
