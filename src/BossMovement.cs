@@ -169,7 +169,7 @@ public class BossMovement: MonoBehaviour {
 	public virtual bool PlayerInFront()
 	{
 		target = GameObject.FindGameObjectWithTag("Player");
-		if(Vector3.Dot(target.transform.position,transform.position) > 20)
+		if(Vector3.Dot(target.transform.position - transform.position,transform.forward) > 20)
 			return true;
 		else return false;
 	}

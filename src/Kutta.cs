@@ -88,8 +88,7 @@ public class Kutta : MonoBehaviour {
 			g.rigidbody.mass=Random.Range(1,10);
 			g.rigidbody.useGravity=true;
 			g.rigidbody.isKinematic=false;
-			// Explosion origin uses each piece's local position, not the dog's world position.
-			g.rigidbody.AddExplosionForce(200,new Vector3(g.transform.localPosition.x,g.transform.localPosition.y,g.transform.localPosition.z),0,300);
+			g.rigidbody.AddExplosionForce(200,transform.position,0,300);
 		}
 		if(damage)
 			target.GetComponent<BikeControl>().ApplyDamage(10);

@@ -35,7 +35,7 @@ public class KuttaSpawn : MonoBehaviour {
 	void OnTriggerExit(Collider c)
 	{
 		if(c.gameObject==clone)
-			kuttaScript.Explode();
+			kuttaScript.TakeDamage(kuttaScript.health);
 	}
 
 }

@@ -183,8 +183,7 @@ public class PlayerMove : MonoBehaviour
 			}
 			else
 			{
-				// Crossing Finish without a checkpoint sets checkDir false. Only a pop that
-				// exposes another 1 sets it true again.
+				// Crossing Finish without a checkpoint sets checkDir false until the reset below.
 				checkDirection.Push(2);
 				checkDir = false;
 			}
@@ -214,6 +213,7 @@ public class PlayerMove : MonoBehaviour
 				Debug.Log("Race not completed, Lap No: " + curLap);
 				checkDirection = new Stack<int>();
 				checkDirection.Push(0);
+				checkDir = true;
 			}
 		}
 	}

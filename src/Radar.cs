@@ -58,7 +58,7 @@ public class Radar : MonoBehaviour
 			// top.
 			float angle = Mathf.Atan2(dx, dz) * Mathf.Rad2Deg - 90 - transform.eulerAngles.y;
 
-			bX = -dist * Mathf.Cos(angle * Mathf.Deg2Rad);
+			bX = dist * Mathf.Cos(angle * Mathf.Deg2Rad);
 			bY = dist * Mathf.Sin(angle * Mathf.Deg2Rad);
 
 			bX *= mapScale;

@@ -150,11 +150,11 @@ public class EnemyTests : SceneTest
 	[Fact]
 	public void E3_DoorBossAndBossFire ()
 	{
-		BikeControl player = Rider (new Vector3 (10, 0, 10));
+		BikeControl player = Rider (new Vector3 (150, 0, 100));
 		GameObject enemy = Make ("EnemyBike");
 		enemy.tag = "EnemyBike";
 		GameObject boss = Make ("Boss");
-		boss.transform.position = new Vector3 (0, 0, 10);
+		boss.transform.position = new Vector3 (0, 0, -50);
 		Add<Rigidbody> (boss);
 		Host.Clip (Add<Animation> (boss), "drive", 1);
 		boss.SetActive (false);
@@ -178,7 +178,7 @@ public class EnemyTests : SceneTest
 		move.rearWheel1 = wheels [2];
 		move.rearWheel2 = wheels [3];
 		move.engineTorque = 300;
-		Transform waypoint = Waypoint (30, 50);
+		Transform waypoint = Waypoint (30, -10);
 		waypoint.eulerAngles = new Vector3 (0, 180, 0);
 		move.waypoints = new[] { waypoint };
 		move.stop = false;
@@ -195,7 +195,7 @@ public class EnemyTests : SceneTest
 		Host.Frames (2);
 		Assert.All (wheels, w => Assert.Equal (300, w.motorTorque, 3));
 		Assert.Equal (6, wheels [1].steerAngle, 3);
-		Assert.Equal (1, fire.transform.forward.x, 3);
+		Assert.Equal (0.7071f, fire.transform.forward.x, 3);
 		waypoint.eulerAngles = new Vector3 (0, 90, 0);
 		Host.Frame ();
 		Assert.True (boss.rigidbody.isKinematic);
@@ -212,7 +212,7 @@ public class EnemyTests : SceneTest
 		Assert.Equal (4, All<Bullet> ().Length);
 
 		NetworkAdmin admin = GameObject.Find ("NetworkAdmin").GetComponent<NetworkAdmin> ();
-		boss.transform.position = new Vector3 (30, 0, 45);
+		boss.transform.position = new Vector3 (30, 0, -15);
 		Host.Frame ();
 		Assert.True (move.stop);
 		Assert.True (admin.gameEnd);
@@ -294,6 +294,8 @@ public class EnemyTests : SceneTest
 		Host.Clip (Add<Animation> (model), "KuttarJump", 0.5f);
 		Host.Clip (model.animation, "KuttarRun", 1);
 		kutta.explosionParticles = Pieces (model);
+		kutta.explosionParticles [0].transform.localPosition = Vector3.right;
+		kutta.explosionParticles [1].transform.localPosition = -Vector3.right;
 		kutta.destructionParticle = Make ("Blast", dog);
 		kutta.health = 20;
 		return dog;
@@ -321,7 +323,7 @@ public class EnemyTests : SceneTest
 			else
 				dog.SendMessage ("OnTriggerEnter", player.collider);
 			Host.Frame ();
-			AssertFlying (dog.explosionParticles);
+			Assert.All (dog.explosionParticles, p => Assert.True (p.rigidbody.velocity.x * p.transform.localPosition.x > 0));
 			Assert.False (model.isPlaying);
 			Assert.Equal (shot ? 100 : 90, player.health);
 			Host.Seconds (0.5f);
@@ -329,15 +331,22 @@ public class EnemyTests : SceneTest
 			Assert.Equal ("Points: 10(0)", Points ());
 			Host.Reset ();
 		}
-		BikeControl rider = Rider (Vector3.zero);
+		BikeControl rider = Rider (new Vector3 (0, 0, 100));
 		KuttaSpawn kennel = Add<KuttaSpawn> (Make ("DogSpawn"));
 		kennel.kutta = DogPrefab ();
 		kennel.spawn = kennel.transform;
 		kennel.SendMessage ("OnTriggerEnter", rider.collider);
 		Host.Frame ();
 		Kutta leaving = All<Kutta> ().Single ();
+		Vector3 at = leaving.transform.position;
 		kennel.SendMessage ("OnTriggerExit", Add<BoxCollider> (leaving.gameObject));
+		Host.Frame ();
 		AssertFlying (leaving.explosionParticles);
+		Assert.Equal (at, leaving.transform.position);
+		leaving.SendMessage ("OnTriggerEnter", rider.collider);
+		Host.Seconds (0.5f);
+		Assert.False (leaving);
+		Assert.Equal (100, rider.health);
 	}
 
 	[Fact]

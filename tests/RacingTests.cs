@@ -58,6 +58,7 @@ public class RacingTests : SceneTest
 		Host.Hold (KeyCode.UpArrow, false);
 		Host.Axis ("Horizontal", 0);
 
+		bike.SendMessage ("OnTriggerEnter", line.collider);
 		bike.SendMessage ("OnTriggerEnter", Tagged ("checkDir"));
 		bike.SendMessage ("OnTriggerEnter", line.collider);
 		Assert.Equal (2, move.curLap);

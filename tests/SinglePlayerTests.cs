@@ -313,16 +313,21 @@ public class SinglePlayerTests : SceneTest
 		foreach (float z in new[] { 100f, 300f }) {
 			GameObject enemy = Make ("Enemy" + z);
 			enemy.tag = "EnemyBike";
-			enemy.transform.position = new Vector3 (0, 0, z);
+			enemy.transform.position = new Vector3 (50, 0, z);
 		}
 		Host.Frame ();
 		Assert.Equal (new Rect (800, 0, 200, 200), Host.Drawn [0].rect);
 		Drawn[] blips = Host.Drawn.Where (d => d.kind == "Texture").ToArray ();
 		Assert.Equal (2, blips.Length);
 		Assert.Equal (radar.blip, blips [0].image);
-		Assert.Equal (900, blips [0].rect.x, 3);
+		Assert.Equal (915, blips [0].rect.x, 3);
 		Assert.Equal (70, blips [0].rect.y, 3);
 		Assert.Equal (radar.blipMine, blips [1].image);
 		Assert.Equal (new Vector2 (900, 100), new Vector2 (blips [1].rect.x, blips [1].rect.y));
+		me.transform.eulerAngles = new Vector3 (0, 90, 0);
+		Host.Frame ();
+		Rect left = Host.Drawn.First (d => d.kind == "Texture").rect;
+		Assert.Equal (870, left.x, 3);
+		Assert.Equal (85, left.y, 3);
 	}
 }
