@@ -298,7 +298,7 @@ public class MenuTests : SceneTest
 		sel.weapons = new[] { Make ("Gun0"), Make ("Gun1"), Make ("Gun2") };
 		sel.bikes = new[] { Make ("Show0"), Make ("Show1") };
 		sel.weaponTex = new Texture[] { Tex ("w0"), Tex ("w1"), Tex ("w2") };
-		sel.weaponStat = sel.weaponTex;
+		sel.weaponStat = Textures ("stat", 3);
 		sel.skin = new GUISkin ();
 		sel.loading = Tex ("loading");
 		sel.backLevel = 1;
@@ -320,6 +320,7 @@ public class MenuTests : SceneTest
 			Host.Frame ();
 		}
 		Assert.Equal (new[] { false, false, true }, sel.weapons.Select (w => w.activeSelf));
+		Assert.Contains (Host.Drawn, d => d.image == sel.weaponStat [2]);
 		Assert.Null (Host.Drawn.FirstOrDefault (d => d.style == sel.skin.customStyles [2]));
 		Host.Click ("Start");
 		Host.Frame ();
@@ -337,7 +338,10 @@ public class MenuTests : SceneTest
 		Host.Reset ();
 		Weapons ("Single", out admin);
 		Host.Hold (KeyCode.Escape);
-		Host.Frames (3);
+		Host.Frame ();
+		Assert.Equal (1, Host.PendingLevel);
+		Assert.True (admin.gameObject.activeSelf);
+		Host.Frames (2);
 		Assert.Single (Host.Log, "Level 1 is not in this build");
 
 		Host.Reset ();

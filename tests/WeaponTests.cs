@@ -179,11 +179,15 @@ public class WeaponTests : SceneTest
 	[Fact]
 	public void W4_WeaponEffects ()
 	{
-		GameObject flash = Shown ("Flash");
+		Admin ("Single");
+		GameObject flash = Guns (Bike ()).gun [0];
+		Add<MeshRenderer> (flash);
+		Host.Clip (Add<Animation> (flash), "fire", 0.1f, 0.02f, "Fire");
 		MuzzleFlash muzzle = Add<MuzzleFlash> (flash);
 		muzzle.texs = Textures ("flash", 3);
-		Host.Frame ();
-		muzzle.Fire ();
+		Host.Hold (KeyCode.Space);
+		Host.Frames (3);
+		Host.Hold (KeyCode.Space, false);
 		Assert.InRange (flash.transform.localScale.x, 0.02f, 0.05f);
 		Assert.Equal (flash.transform.localScale.x, flash.transform.localScale.z);
 		Texture[] seen = Enumerable.Range (0, 14).Select (i => {
