@@ -151,7 +151,7 @@ public class NetworkTests : SceneTest
 		Host.Frame ();
 		Assert.Contains ("IP to be used: 127.0.0.1", Texts ());
 		GameObject theirs = Make ("Theirs");
-		Add<NetworkView> (theirs).RPC ("Hello", RPCMode.Others);
+		Add<NetworkView> (theirs).RPC ("Hello", RPCMode.OthersBuffered);
 		Host.Own (theirs, Host.Player ("other"));
 		server.OnPlayerDisconnected (Host.Player ("other"));
 		Host.Frame ();
@@ -219,7 +219,7 @@ public class NetworkTests : SceneTest
 			Assert.Equal (1, admin.rank);
 			admin.gameEnd = false;
 			Host.Sent.Clear ();
-			mine.networkView.RPC ("Ping", RPCMode.Others);
+			mine.networkView.RPC ("Ping", RPCMode.OthersBuffered);
 			mine.ApplyDamage (100);
 			Host.Seconds (1.9f);
 			Assert.True (mine.destructionParticle.activeSelf);
@@ -272,7 +272,7 @@ public class NetworkTests : SceneTest
 			Assert.True (bike.networkView.isMine);
 			Assert.True (spawn.getLevelLoaded ());
 			Host.Own (bike, Host.Player ("other"));
-			bike.networkView.RPC ("Hello", RPCMode.Others);
+			bike.networkView.RPC ("Hello", RPCMode.OthersBuffered);
 			spawn.OnPlayerDisconnected (Host.Player ("other"));
 			Host.Frame ();
 			Assert.False (bike);

@@ -298,7 +298,10 @@ public class RacingTests : SceneTest
 		Host.Axis ("Horizontal", 1);
 		Host.Frame ();
 		Assert.Equal (new Vector3 (0, -0.2f, 5), move.rigidB.velocity);
-		Assert.Equal (0.08f, go.transform.localRotation.y, 4);
+		Host.Frames (40);
+		Vector3 v = move.rigidB.velocity;
+		Assert.Equal (5, new Vector2 (v.x, v.z).magnitude, 3);
+		Assert.True (v.x > 0);
 	}
 
 	[Fact]
@@ -336,7 +339,7 @@ public class RacingTests : SceneTest
 		ObliqueNear oblique = Add<ObliqueNear> (cam.gameObject);
 		oblique.plane = Make ("Water").transform;
 		oblique.plane.position = new Vector3 (0, -2, 0);
-		oblique.SendMessage ("OnPreCull");
+		Host.Frame ();
 		Matrix4x4 m = cam.projectionMatrix;
 		Vector4 onPlane = m * new Vector4 (3, -2, -5, 1);
 		Assert.Equal (-1, onPlane.z / onPlane.w, 4);

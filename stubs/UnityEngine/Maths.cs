@@ -155,7 +155,7 @@ namespace UnityEngine
 			return new Quaternion (a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb).Normalized ();
 		}
 
-		Quaternion Normalized ()
+		internal Quaternion Normalized ()
 		{
 			float m = (float)Math.Sqrt (x * x + y * y + z * z + w * w);
 			return m > 0 ? new Quaternion (x / m, y / m, z / m, w / m) : identity;

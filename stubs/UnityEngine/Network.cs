@@ -149,8 +149,8 @@ namespace UnityEngine
 		}
 		public static void Destroy (GameObject go) { Object.Destroy (go); }
 
-		// the RPCs that the player sent or that its objects' views carry
-		public static void RemoveRPCs (NetworkPlayer owner) { sent.RemoveAll (r => r.sender.guid == owner.guid || r.view.viewID.owner.guid == owner.guid); }
+		// the buffered RPCs that the player sent or that its objects' views carry; unbuffered ones have gone out
+		public static void RemoveRPCs (NetworkPlayer owner) { sent.RemoveAll (r => (r.mode == RPCMode.OthersBuffered || r.mode == RPCMode.AllBuffered) && (r.sender.guid == owner.guid || r.view.viewID.owner.guid == owner.guid)); }
 		public static void RemoveRPCs (NetworkPlayer owner, int group) { RemoveRPCs (owner); }
 
 		public static void DestroyPlayerObjects (NetworkPlayer owner)

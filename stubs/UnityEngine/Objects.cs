@@ -231,7 +231,9 @@ namespace UnityEngine
 		internal readonly List<Transform> children = new List<Transform> ();
 		Transform parentT;
 		public Vector3 localPosition;
-		public Quaternion localRotation = Quaternion.identity;
+		Quaternion localRot = Quaternion.identity;
+		// as the engine does, a rotation is kept at unit length whatever is assigned to it
+		public Quaternion localRotation { get { return localRot; } set { localRot = value.Normalized (); } }
 		public Vector3 localScale = Vector3.one;
 
 		public Transform parent {

@@ -140,6 +140,10 @@ namespace UnityEngine
 			foreach (Component c in Live ().SelectMany (g => g.components).ToList ())
 				if (!c.destroyed && (!(c is Behaviour) || ((Behaviour)c).enabled))
 					c.Step (Time.deltaTime);
+			// before rendering, the scripts of an object with an enabled camera get OnPreCull
+			foreach (MonoBehaviour b in StillRunning (running))
+				if (b.started && b.camera != null && b.camera.enabled)
+					Call (b, "OnPreCull");
 			GUI.BeginFrame ();
 			foreach (MonoBehaviour b in StillRunning (running))
 				if (b.started)
