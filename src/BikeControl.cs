@@ -480,6 +480,8 @@ public class BikeControl : MonoBehaviour
 					curDeadTimer += Time.deltaTime;
 					showOtherPlayer = true;
 				} else {
+					if (networkView.isMine)
+						((NetworkAdmin)netAdmin.GetComponent (typeof(NetworkAdmin))).GetPlayerRankRPC ();
 					Network.RemoveRPCs (networkView.viewID.owner);
 					Debug.Log ("Killed"); 
 					((NetworkAdmin)netAdmin.GetComponent (typeof(NetworkAdmin))).UpdateRanks ();

@@ -52,6 +52,8 @@ public class Instantiate : MonoBehaviour
 
     public new virtual void Start()
     {
+        if (Network.isServer || Network.isClient)
+            OnNetworkLoadedLevel();
     }
 
     public new virtual void Update()

@@ -244,11 +244,8 @@ public class NetworkAdmin : MonoBehaviour{
 	public virtual void  Disc (){
 		if (Network.isClient)      
             networkView.RPC("DelPlayer",RPCMode.Server, Network.player.guid);
-		else if (Network.isServer)
-		{
-			spCount = 0;
-			playerInfo.Clear();
-		}
+		spCount = 0;
+		playerInfo.Clear();
 		Network.Disconnect();
 		playerList = (Array)GameObject.FindGameObjectsWithTag("Player");
 		for(int i =0;i<playerList.length;i++){
@@ -359,6 +356,7 @@ public class NetworkAdmin : MonoBehaviour{
 		Debug.Log(playerInfo[id]+rankPos);
 		playerInfo[id] = playerInfo[id]+rankPos.ToString();
 		rank--;
+		networkView.RPC("ClientRank",RPCMode.Others, SerializePlayerInfo(playerInfo));
 		UpdateRanks();
 	}
 	[RPC]public virtual void  GameEnd (){
@@ -369,6 +367,7 @@ public class NetworkAdmin : MonoBehaviour{
 		Debug.Log (playerInfo[id]);
 		playerInfo[id] = playerInfo[id]+rankPos.ToString();
 		rank--;
+		networkView.RPC("ClientRank",RPCMode.Others, SerializePlayerInfo(playerInfo));
 		UpdateRanks();	
 	}
 	[RPC]public virtual void  ClientRank ( string data  ){

@@ -66,6 +66,7 @@ public class NetworkTests : SceneTest
 		Host.Frame ();
 		int index = admin.playerInfo.Keys.Cast<string> ().ToList ().IndexOf (Network.player.guid);
 		Assert.Equal (RPCMode.OthersBuffered, Sent ("StartGameRPC").mode);
+		object[] start = Sent ("StartGameRPC").args;
 		Assert.False (admin.showInitialGUI);
 		Assert.False (admin.initialCam.gameObject.activeSelf);
 		Assert.Equal (2, admin.rank);
@@ -86,19 +87,19 @@ public class NetworkTests : SceneTest
 		Assert.True (Network.isClient);
 		Assert.Equal (RPCMode.Server, Sent ("GetLevel").mode);
 		Assert.Equal (new object[] { Network.player.guid, "Player" }, Sent ("AddPlayer").args);
-		Host.Deliver (admin.networkView, "AddPlayerClient", "guid1", "Host");
+		Host.Deliver (admin.networkView, "AddPlayerClient", Sent ("AddPlayer").args);
 		Host.Frame ();
 		Assert.Contains ("Waiting for server to start game...", Texts ());
 		Assert.Equal ("1", Host.Drawn [Host.Drawn.FindIndex (d => d.text == "Connected Players:") + 1].text);
-		Host.Deliver (admin.networkView, "SetLevel", 3);
-		Assert.Equal (3, Host.PendingLevel);
+		Host.Deliver (admin.networkView, "SetLevel", 1);
+		Assert.Equal (1, Host.PendingLevel);
 		Host.Frame ();
 		Host.Click ("Select Bike");
 		Host.Frame ();
 		Assert.Equal (5, Host.PendingLevel);
 		Host.Frame ();
-		GameObject rider = Make ("Rider");
-		rider.tag = "Player";
+		Host.Deliver (admin.networkView, "StartGameRPC", start);
+		GameObject rider = admin.Player;
 		Host.Click ("Disconnect");
 		Host.Frame ();
 		Assert.Equal (new object[] { Network.player.guid }, Sent ("DelPlayer").args);
@@ -109,6 +110,13 @@ public class NetworkTests : SceneTest
 		Host.Frame ();
 		Assert.Equal (0, Host.PendingLevel);
 		Assert.Equal ("Multi", admin.matchType);
+		Host.Frame ();
+		Host.Click ("Connect");
+		Host.Frame ();
+		Host.Deliver (admin.networkView, "AddPlayerClient", Sent ("AddPlayer").args);
+		Host.Deliver (admin.networkView, "StartGameRPC", start);
+		index = admin.playerInfo.Keys.Cast<string> ().ToList ().IndexOf (Network.player.guid);
+		Assert.Equal (new Vector3 (index * 10, 0, 0), admin.Player.transform.position);
 	}
 
 	[Fact]
@@ -166,7 +174,8 @@ public class NetworkTests : SceneTest
 	[Fact]
 	public void N3_MatchRanksAndResult ()
 	{
-		foreach (bool iDie in new[] { true, false }) {
+		string ranks = null;
+		foreach (string side in new[] { "server", "client", "winner" }) {
 			Host.Reset ();
 			NetworkAdmin admin = Admin ("Multi");
 			Make ("Lobby", admin.gameObject).SetActive (false);
@@ -183,7 +192,10 @@ public class NetworkTests : SceneTest
 			Guns (mine);
 			Guns (theirs);
 			Host.Frame ();
-			Network.InitializeServer (6, 25000, false);
+			if (side == "client")
+				Network.Connect ("localhost", 25000);
+			else
+				Network.InitializeServer (6, 25000, false);
 			admin.playerInfo [Network.player.guid] = "Rider";
 			admin.rank = 2;
 			Assert.NotNull (mine.joystickCntrl);
@@ -191,7 +203,15 @@ public class NetworkTests : SceneTest
 			Assert.False (theirs.cam.activeSelf);
 			Assert.True (mine.cam.activeSelf);
 			Assert.All (new[] { mine, theirs }, b => Assert.True (b.GetComponentsInChildren<AudioSource> ().Any (a => a.loop && a.isPlaying)));
-			if (!iDie) {
+			if (side == "client") {
+				mine.ApplyDamage (100);
+				Host.Seconds (2.1f);
+				Assert.Equal (new object[] { Network.player.guid }, Sent ("playerRank").args);
+				Host.Deliver (admin.networkView, "ClientRank", ranks);
+				Assert.Equal ("Rider#2", admin.playerInfo [Network.player.guid]);
+				continue;
+			}
+			if (side == "winner") {
 				Host.Deliver (admin.networkView, "GameEnd");
 				Host.Frame ();
 				Assert.Contains ("Winner!!!", Texts ());
@@ -214,10 +234,6 @@ public class NetworkTests : SceneTest
 			Host.Deliver (hit);
 			Assert.Equal (90, theirs.health);
 
-			admin.GetPlayerRankRPC ();
-			Assert.Equal ("Rider#2", admin.playerInfo [Network.player.guid]);
-			Assert.Equal (1, admin.rank);
-			admin.gameEnd = false;
 			Host.Sent.Clear ();
 			mine.networkView.RPC ("Ping", RPCMode.OthersBuffered);
 			mine.ApplyDamage (100);
@@ -225,6 +241,10 @@ public class NetworkTests : SceneTest
 			Assert.True (mine.destructionParticle.activeSelf);
 			Host.Seconds (0.2f);
 			Assert.Null (Sent ("Ping"));
+			Assert.Equal ("Rider#2", admin.playerInfo [Network.player.guid]);
+			Assert.Equal (1, admin.rank);
+			Assert.Equal (RPCMode.Others, Sent ("ClientRank").mode);
+			ranks = (string)Sent ("ClientRank").args [0];
 			Assert.Equal (RPCMode.All, Sent ("GameEnd").mode);
 			Assert.True (admin.gameEnd);
 			Assert.False (mine);
@@ -237,11 +257,6 @@ public class NetworkTests : SceneTest
 			theirs.CloseConnection (Host.Player ("other"));
 			Assert.Empty (Network.connections);
 			Assert.True (admin.transform.GetChild (0).gameObject.activeSelf && admin.showInitialGUI);
-
-			Network.Disconnect ();
-			Network.Connect ("localhost", 25000);
-			admin.GetPlayerRankRPC ();
-			Assert.Equal (new object[] { Network.player.guid }, Sent ("playerRank").args);
 
 			BikeControlSingle early = EarlyBike ();
 			Add<NetworkView> (early.gameObject);
@@ -259,14 +274,24 @@ public class NetworkTests : SceneTest
 		foreach (RuntimePlatform platform in new[] { RuntimePlatform.WindowsPlayer, RuntimePlatform.Android }) {
 			Host.Reset ();
 			Host.Platform = platform;
-			Instantiate spawn = Add<Instantiate> (Make ("PlayerSpawn"));
-			spawn.transform.position = new Vector3 (5, 0, 0);
-			spawn.playerSpawn = Avatar ("Desktop").transform;
-			spawn.playerSpawnAndroid = Avatar ("Phone").transform;
-			Host.Frame ();
-			Assert.False (spawn.getLevelLoaded ());
-			spawn.SendMessage ("OnNetworkLoadedLevel");
-			GameObject bike = GameObject.FindGameObjectWithTag ("Player");
+			Instantiate spawn = null;
+			Transform desktop = Avatar ("Desktop").transform, phone = Avatar ("Phone").transform;
+			Host.Level (2, () => {
+				spawn = Add<Instantiate> (Make ("PlayerSpawn"));
+				spawn.transform.position = new Vector3 (5, 0, 0);
+				spawn.playerSpawn = desktop;
+				spawn.playerSpawnAndroid = phone;
+			});
+			Host.Load (2);
+			Host.Frames (2);
+			Assert.Null (GameObject.FindGameObjectWithTag ("Player"));
+			if (platform == RuntimePlatform.Android)
+				Network.Connect ("localhost", 25000);
+			else
+				Network.InitializeServer (6, 25000, false);
+			Host.Load (2);
+			Host.Frames (2);
+			GameObject bike = GameObject.FindGameObjectsWithTag ("Player").Single ();
 			Assert.Equal (platform == RuntimePlatform.Android ? "Phone(Clone)" : "Desktop(Clone)", bike.name);
 			Assert.Equal (new Vector3 (5, 0, 0), bike.transform.position);
 			Assert.True (bike.networkView.isMine);
