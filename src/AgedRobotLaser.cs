@@ -33,9 +33,7 @@ public class AgedRobotLaser : MonoBehaviour {
 		{
 			Rigidbody GO=(Rigidbody)Instantiate(bullet,transform.position,transform.rotation);
 			((Bullet)GO.GetComponent(typeof(Bullet))).parent=transform.parent.gameObject;
-			// Velocity is scaled by the frame time of the firing frame, so bullet speed varies
-			// with frame rate.
-			GO.velocity=transform.TransformDirection(Vector3.forward*bulletSpeed*Time.deltaTime);
+			GO.velocity=transform.TransformDirection(Vector3.forward*bulletSpeed);
 			curTimer=0;
 		}
 		

@@ -40,6 +40,7 @@ public class Bob : MonoBehaviour {
 		_renderer.sharedMesh = mesh;
 		newMesh = new Mesh();
 		meshes = new List<Mesh>();
+		transforms = new List<Transform>();
 	}
 	
 	public void AddGameObject () {

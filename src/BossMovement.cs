@@ -70,6 +70,10 @@ public class BossMovement: MonoBehaviour {
 		{
 		// Drag grows with speed: at 30 units/s it is 0.01.
 		rigidbody.drag = rigidbody.velocity.magnitude/3000;	
+		frontWheel1.brakeTorque = 0;
+		rearWheel1.brakeTorque = 0;
+		frontWheel2.brakeTorque = 0;
+		rearWheel2.brakeTorque = 0;
 		// Torque is applied only below maxSpeed; at or above it the wheels coast.
 		if(rigidbody.velocity.magnitude < maxSpeed)
 		{
@@ -286,7 +290,7 @@ public class BossMovement: MonoBehaviour {
 	
 		
 	// Each piece gets a rigidbody and a mesh collider if it lacks them, then an impulse of 25 from
-	// the boss's position within a radius of 300.
+	// the boss's position, with no radius limit and an upwards modifier of 300.
 	foreach(GameObject particle in explosionParticles)
 	{
 

@@ -31,6 +31,7 @@ public class Bullet: MonoBehaviour {
 		
 		public virtual void Start () {
 		curTime = 0;
+		if(explosion != null)
 		explosion.active = false;
 		if(this.audio.clip)
 		audio.Play();
@@ -70,6 +71,11 @@ public class Bullet: MonoBehaviour {
 		if(opponent != parent && opponent.tag != "Bullet" && opponent.tag != "Player" && opponent.tag != "playerColliderLvl1" && opponent.tag != "playerColliderLvl2")
 		{
 
+		if(renderer)
+		renderer.enabled = false;
+		else 
+		transform.GetChild(0).renderer.enabled = false;
+		
 		this.audio.PlayOneShot(sound);
 		
 		if(explosion != null)

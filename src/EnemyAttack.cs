@@ -33,9 +33,7 @@ public class EnemyAttack : MonoBehaviour {
             if (curTimer >= coolTimer)
             {
                 Rigidbody clone = Instantiate(bullet, transform.position, Quaternion.identity) as Rigidbody;        //Generate the bullet
-                // Scaling by Time.deltaTime ties launch speed to the spawn frame's duration. At 60
-                // fps this is 200 * 0.0167, about 3.3 units per second.
-                clone.velocity = transform.TransformDirection( Vector3.forward * bulletSpeed * Time.deltaTime);     //Move it off at the given speed
+                clone.velocity = transform.TransformDirection( Vector3.forward * bulletSpeed);     //Move it off at the given speed
                 curTimer = 0;       //Reset Cooldown
             }
        }

@@ -42,9 +42,9 @@ public class EnemyBikeAI : MonoBehaviour {
 	public void Update ()
     {
 
-        // The next target is only assigned once the agent is within 1 unit of its current
-        // destination.
-        if (navigator.remainingDistance < 1) //Less than 1 meter and the enemy is close enough to the waypoint
+        // The next target is only assigned once the agent's path is found and it is within 1 unit
+        // of its current destination.
+        if (!navigator.pathPending && navigator.remainingDistance < 1) //Less than 1 meter and the enemy is close enough to the waypoint
         {
             if (curwaypoint < waypoints.Count) //Still within range of waypoints
             {
@@ -98,6 +98,10 @@ public class EnemyBikeAI : MonoBehaviour {
         if (navigator.velocity.magnitude < 0.5f)           //Enemy is stopped in his tracks due to obstacle
         {
             this.animation.Stop();              //Stop the animation
+        }
+        else
+        {
+            this.animation.Play();              //Moving again, play it on
         }
 
     }

@@ -88,6 +88,8 @@ public class EnemyBikeAIPhyx : MonoBehaviour {
                 {
                     // Drag grows with speed: 30 units per second gives 0.1, 60 gives 0.2.
                     this.rigidbody.drag = (this.rigidbody.velocity.magnitude / 300);        //Simulate drag at higher speed
+                    frontWheel1.brakeTorque = 0;                                            //Release the brakes
+                    rearWheel1.brakeTorque = 0;                                             //Release the brakes
 
                     // Torque is cut once speed reaches maxSpeed (20 by default). inputTorque is
                     // set each frame by NavigateTowardsWaypoint.
@@ -111,8 +113,6 @@ public class EnemyBikeAIPhyx : MonoBehaviour {
                 {
                     frontWheel1.motorTorque = 0;                                            //Stop 
                     rearWheel1.motorTorque = 0;                                             //Stop
-                    // Brake torque is only set here and in StopMove. The moving branch above
-                    // leaves whatever value was last set.
                     frontWheel1.brakeTorque = 100;                                          //Brake
                     rearWheel1.brakeTorque = 100;                                           //Brake
                 }

@@ -70,10 +70,13 @@ public class EnemyTests : SceneTest
 		EnemyBikeAIPhyx ai = bikes [0], looping = bikes [1];
 		foreach (EnemyBikeAIPhyx other in bikes.Skip (2))
 			Object.Destroy (other.gameObject);
+		Host.Frame ();
+		Assert.Equal (1000, ai.rearWheel1.brakeTorque);
 		ai.stop = looping.stop = false;
 		looping.loopTrack = true;
 		looping.transform.position = new Vector3 (0, 0, 60);
 		Host.Frames (2);
+		Assert.Equal (0, ai.rearWheel1.brakeTorque);
 		Assert.False (ai.turret.activeSelf);
 		Assert.Equal (6, ai.frontWheel1.steerAngle, 3);
 		Assert.Equal (200, ai.rearWheel1.motorTorque, 3);
@@ -181,7 +184,6 @@ public class EnemyTests : SceneTest
 		Transform waypoint = Waypoint (30, -10);
 		waypoint.eulerAngles = new Vector3 (0, 180, 0);
 		move.waypoints = new[] { waypoint };
-		move.stop = false;
 		move.healthBar = Make ("BossBar", boss);
 		move.destructionParticle = Make ("BossFire", boss);
 		move.explosionParticles = Pieces (boss);
@@ -192,8 +194,12 @@ public class EnemyTests : SceneTest
 		fire.bullet.GetComponent<Bullet> ().lifeTime = 100;
 		fire.weapons = new[] { Make ("Barrel0", fire.gameObject).transform, Make ("Barrel1", fire.gameObject).transform };
 		fire.fireTime = 0.5f;
+		Host.Frame ();
+		Assert.Equal (1000, wheels [3].brakeTorque);
+		move.stop = false;
 		Host.Frames (2);
 		Assert.All (wheels, w => Assert.Equal (300, w.motorTorque, 3));
+		Assert.All (wheels, w => Assert.Equal (0, w.brakeTorque));
 		Assert.Equal (6, wheels [1].steerAngle, 3);
 		Assert.Equal (0.7071f, fire.transform.forward.x, 3);
 		waypoint.eulerAngles = new Vector3 (0, 90, 0);
@@ -384,6 +390,7 @@ public class EnemyTests : SceneTest
 		Host.Seconds (0.1f);
 		Assert.Single (All<Bullet> ());
 		Assert.Equal (laser.transform.parent.gameObject, All<Bullet> () [0].parent);
+		Assert.Equal (100, All<Bullet> () [0].rigidbody.velocity.z, 3);
 		robot.StopMove ();
 		Vector3 stopped = robot.transform.position;
 		Host.Seconds (1);

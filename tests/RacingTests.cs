@@ -110,6 +110,12 @@ public class RacingTests : SceneTest
 		rider.animation.Play ();
 		Host.Frames (10);
 		Assert.True (rider.animation.isPlaying);
+		agent.speed = 0;
+		Host.Frames (2);
+		Assert.False (rider.animation.isPlaying);
+		agent.speed = 20;
+		Host.Frames (2);
+		Assert.True (rider.animation.isPlaying);
 		Host.Seconds (0.4f);
 		Assert.Equal (-20, agent.destination.z);
 		Host.Seconds (0.6f);
@@ -201,7 +207,7 @@ public class RacingTests : SceneTest
 		turret.bullet = bullet.rigidbody;
 		Host.Frame ();
 		EnemyBullet first = (EnemyBullet)Object.FindObjectsOfType (typeof(EnemyBullet)).Single ();
-		Assert.Equal (new Vector3 (0, 0, 4), first.rigidbody.velocity);
+		Assert.Equal (new Vector3 (0, 0, 200), first.rigidbody.velocity);
 		Host.Frames (100);
 		Assert.Same (first, Object.FindObjectsOfType (typeof(EnemyBullet)).Single ());
 		Host.Frame ();

@@ -165,7 +165,7 @@ public class WeaponTests : SceneTest
 		}
 		Bullet hit = Shot (bike.gameObject);
 		hit.SendMessage ("OnCollisionEnter", new Collision (Add<BoxCollider> (Make ("Wall"))));
-		Assert.True (hit.renderer.enabled);
+		Assert.False (hit.renderer.enabled);
 		Assert.Equal (100, bike.health);
 		AssertBurst (hit);
 

@@ -97,6 +97,8 @@ namespace UnityEngine
 			get { return target ?? transform.position; }
 			set { target = value; }
 		}
+		// paths are found at once
+		public bool pathPending { get { return false; } }
 		public float remainingDistance { get { return target.HasValue ? Vector3.Distance (transform.position, target.Value) : 0; } }
 		// moves straight toward its destination at its speed
 		internal override void Step (float dt)
