@@ -485,7 +485,8 @@ public class BikeControl : MonoBehaviour
 					Network.RemoveRPCs (networkView.viewID.owner);
 					Debug.Log ("Killed"); 
 					((NetworkAdmin)netAdmin.GetComponent (typeof(NetworkAdmin))).UpdateRanks ();
-					((MultiResult)GameObject.FindGameObjectWithTag ("MultiResult").GetComponent (typeof(MultiResult))).win = false; 
+					if (networkView.isMine)
+						((MultiResult)GameObject.FindGameObjectWithTag ("MultiResult").GetComponent (typeof(MultiResult))).win = false; 
 					if(networkView.isMine)
 						endCamera.SetActive (true);
 					else if(endCamera) 
@@ -549,7 +550,7 @@ public class BikeControl : MonoBehaviour
 
 	public void IncreaseHealth (int amount)
 	{
-		if (health < 100)
+		if (health < multiHealth)
 			health += amount;
 		if (health > multiHealth) {
 			health = multiHealth; 

@@ -313,7 +313,7 @@ public class BikeControlSingle : MonoBehaviour {
 	
 	public void ApplyDamage(int amount)
 	{
-		if (health >= 5)
+		if (health > 0)
 			health -= amount;
 		
 		float scaleY = health/200f;

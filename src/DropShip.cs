@@ -57,10 +57,10 @@ public class DropShip: MonoBehaviour{
 		Screen.SetResolution(640,400,true);
 		timerStart = true;
 		engineSound.Play();
-		// admin and player are set only in single matches, yet Update relies on admin.
+		// player is set only in single matches.
+		admin = GameObject.Find("NetworkAdmin");
 		if(((NetworkAdmin)(GameObject.Find("NetworkAdmin").GetComponent(typeof(NetworkAdmin)))).matchType=="Single")
 		{
-			admin = GameObject.Find("NetworkAdmin");
 			player = ((NetworkAdmin)(admin.GetComponent(typeof(NetworkAdmin)))).avatar0;
 		}
 		

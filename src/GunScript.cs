@@ -306,8 +306,8 @@ public class GunScript : MonoBehaviour
                             camRot = minRot;
                     }
                 }
-                // Firing stops only when a touch that ends is still over the fire button.
-                if (touch.phase == TouchPhase.Ended && fireButton.HitTest(touch.position))
+                // Firing stops when a touch ends, wherever it is lifted.
+                if (touch.phase == TouchPhase.Ended)
                     fireTouch = false;
             }
             if (fireTouch)
@@ -332,13 +332,11 @@ public class GunScript : MonoBehaviour
                 Fire();
             else if (Input.GetMouseButton(0))
             {
-                // fireRectN and nosRectN are never assigned in this class, so these tests use
-                // whatever value they already hold.
-                if (fireRectN.Contains(Input.mousePosition))
+                // The mouse fires over the fire button. nosRectN is never assigned in this class,
+                // so the boost test uses whatever value it already holds.
+                if (fireButton.HitTest(Input.mousePosition))
                     Fire();
-                // When the mouse is not over nosRectN this calls StopFire, which also clears
-                // muzzles just lit by the fire test above.
-                if (nosRectN.Contains(Input.mousePosition))
+                else if (nosRectN.Contains(Input.mousePosition))
                     body.AddForce(body.transform.forward * 2500);
                 else
                     StopFire();

@@ -35,9 +35,11 @@ public class MultiResult : MonoBehaviour {
 			if(adminScript.gameEnd && !once)
 			{
 				showResult=true;
-				myBike=GameObject.FindGameObjectWithTag("Player");
-				// Only the first object tagged Player is checked for ownership.
-				if(myBike.networkView.isMine)
+				// The player wins when a bike of its own is left.
+				foreach(GameObject bike in GameObject.FindGameObjectsWithTag("Player"))
+					if(bike.networkView.isMine)
+						myBike=bike;
+				if(myBike)
 				    win=true;
 				once=true;   
 			}

@@ -281,7 +281,7 @@ public class NetworkAdmin : MonoBehaviour{
 	
 	public virtual void  SingleGameOver (){
 		
-		if(singleWin)// if the player survived and win, unlocked next level
+		if(singleWin && loadedLevel + 1 > PlayerPrefs.GetInt("levelsUnlocked", 3))// if the player survived and win, unlocked next level
 		{
 			PlayerPrefs.SetInt("levelsUnlocked", loadedLevel + 1);
 		}
@@ -428,6 +428,7 @@ public class NetworkAdmin : MonoBehaviour{
 		
 		GameObject temp = GameObject.Find("SpawnParent");
 		rank = playerInfo.Count;
+		spCount = 0;
 		foreach (string name in playerInfo.Keys)
 		{
 			if (Network.player.guid == name)

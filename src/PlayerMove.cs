@@ -80,8 +80,8 @@ public class PlayerMove : MonoBehaviour
 					this.gameObject.audio.Stop();
 
 					// Nothing stops this at zero, so holding brake drives curSpeed negative and
-					// the bike reverses.
-					if (curSpeed < maxSpeed)
+					// the bike reverses, down to -maxSpeed.
+					if (curSpeed > -maxSpeed)
 						curSpeed -= 0.05f;
 				}
 				else
@@ -113,7 +113,8 @@ public class PlayerMove : MonoBehaviour
 			}
 			else if (Input.touchCount >= 1)
 			{
-				this.gameObject.audio.Play(500);
+				if (this.gameObject.audio.isPlaying == false)
+					this.gameObject.audio.Play(500);
 				if (curSpeed < maxSpeed)
 					curSpeed += 0.2f;
 			}

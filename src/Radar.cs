@@ -86,8 +86,8 @@ public class Radar : MonoBehaviour
 		{
 			if (((NetworkAdmin)admin.GetComponent(typeof(NetworkAdmin))).matchType == "Multi")
 			{
-				// In multiplayer only objects whose networkView is local are drawn.
-				if (enemy.networkView.isMine)
+				// In multiplayer only the local player's radar draws.
+				if (networkView.isMine)
 				{
 					if (enemy == this.gameObject)
 					{

@@ -117,6 +117,8 @@ public class NetworkTests : SceneTest
 		Host.Deliver (admin.networkView, "StartGameRPC", start);
 		index = admin.playerInfo.Keys.Cast<string> ().ToList ().IndexOf (Network.player.guid);
 		Assert.Equal (new Vector3 (index * 10, 0, 0), admin.Player.transform.position);
+		Host.Deliver (admin.networkView, "StartGameRPC", start);
+		Assert.Equal (new Vector3 (index * 10, 0, 0), admin.Player.transform.position);
 	}
 
 	[Fact]
@@ -185,7 +187,7 @@ public class NetworkTests : SceneTest
 			GameObject resultObj = Make ("Result");
 			resultObj.tag = "MultiResult";
 			MultiResult result = Add<MultiResult> (resultObj);
-			BikeControl mine = Bike (), theirs = Bike ();
+			BikeControl theirs = Bike (), mine = Bike ();
 			Add<NetworkView> (mine.gameObject);
 			Add<NetworkView> (theirs.gameObject);
 			Host.Own (theirs.gameObject, Host.Player ("other"));
@@ -212,8 +214,12 @@ public class NetworkTests : SceneTest
 				continue;
 			}
 			if (side == "winner") {
+				theirs.ApplyDamage (100);
 				Host.Deliver (admin.networkView, "GameEnd");
 				Host.Frame ();
+				Assert.Contains ("Winner!!!", Texts ());
+				Host.Seconds (2.1f);
+				Assert.False (theirs);
 				Assert.Contains ("Winner!!!", Texts ());
 				Host.Press (KeyCode.Escape);
 				Host.Frame ();

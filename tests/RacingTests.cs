@@ -57,6 +57,20 @@ public class RacingTests : SceneTest
 		Assert.InRange (bike.transform.eulerAngles.z, 300, 359);
 		Host.Hold (KeyCode.UpArrow, false);
 		Host.Axis ("Horizontal", 0);
+		Host.Hold (KeyCode.DownArrow);
+		Host.Frame ();
+		Assert.Equal (4.95f, move.curSpeed, 3);
+		Host.Hold (KeyCode.DownArrow, false);
+		Host.Platform = RuntimePlatform.Android;
+		bike.audio.clip = new AudioClip { length = 0.5f };
+		Host.Touches (new Touch ());
+		Assert.Contains (false, Enumerable.Range (0, 40).Select (i => {
+			Host.Frame ();
+			return bike.audio.isPlaying;
+		}).ToList ());
+		Host.Touches ();
+		Host.Frames (2);
+		Host.Platform = RuntimePlatform.WindowsPlayer;
 
 		bike.SendMessage ("OnTriggerEnter", line.collider);
 		bike.SendMessage ("OnTriggerEnter", Tagged ("checkDir"));
@@ -260,9 +274,6 @@ public class RacingTests : SceneTest
 		Assert.Equal (0.3f, bike.healthBar.transform.localScale.y, 4);
 		bike.ApplyDamage (57);
 		bike.ApplyDamage (10);
-		Assert.Equal (3, bike.health);
-		bike.health = 5;
-		bike.ApplyDamage (5);
 		Assert.True (bike.dead);
 		Host.Seconds (1.9f);
 		Assert.True (bike.destructionParticle.activeSelf);

@@ -262,6 +262,9 @@ public class SinglePlayerTests : SceneTest
 		admin.SingleGameOver ();
 		Host.Frame ();
 		Assert.Equal (4, PlayerPrefs.GetInt ("levelsUnlocked"));
+		admin.loadedLevel = 1;
+		admin.SingleGameOver ();
+		Assert.Equal (4, PlayerPrefs.GetInt ("levelsUnlocked"));
 		Assert.False (enemy);
 		Assert.False (other);
 		AudioSource music = admin.GetComponent<AudioSource> ();
@@ -329,5 +332,15 @@ public class SinglePlayerTests : SceneTest
 		Rect left = Host.Drawn.First (d => d.kind == "Texture").rect;
 		Assert.Equal (870, left.x, 3);
 		Assert.Equal (85, left.y, 3);
+
+		GameObject.Find ("NetworkAdmin").GetComponent<NetworkAdmin> ().matchType = "Multi";
+		Add<NetworkView> (me);
+		GameObject rival = Make ("Rival");
+		rival.tag = "Player";
+		Add<NetworkView> (rival);
+		Host.Own (rival, Host.Player ("other"));
+		Add<Radar> (rival);
+		Host.Frame ();
+		Assert.Equal (new[] { radar.blipMine, radar.blip }, Host.Drawn.Where (d => d.kind == "Texture").Select (d => d.image));
 	}
 }

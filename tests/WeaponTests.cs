@@ -49,13 +49,16 @@ public class WeaponTests : SceneTest
 		Host.Hold (KeyCode.Alpha1, false);
 		Host.Frame ();
 		Assert.Equal (0, guns.fps.transform.localEulerAngles.x, 3);
+		Host.Click (720, 540);
+		Host.Frame ();
+		Assert.Equal (6, Shots ().Length);
 
 		bike.pause = true;
 		Host.Frame ();
 		Host.Hold (KeyCode.Space);
 		Host.Frames (5);
 		Assert.False (GameObject.Find ("FireButton") || GameObject.Find ("UpButton") || GameObject.Find ("DownButton"));
-		Assert.Equal (4, Shots ().Length);
+		Assert.Equal (6, Shots ().Length);
 
 		Host.Reset ();
 		Host.Platform = RuntimePlatform.Android;
@@ -74,6 +77,11 @@ public class WeaponTests : SceneTest
 		Assert.Empty (Shots ());
 		Host.Touches (new Touch { position = new Vector2 (720, 60), phase = TouchPhase.Stationary });
 		Host.Frames (3);
+		Assert.Equal (2, Shots ().Length);
+		Host.Touches (new Touch { position = new Vector2 (400, 300), phase = TouchPhase.Ended });
+		Host.Frame ();
+		Host.Touches ();
+		Host.Frames (6);
 		Assert.Equal (2, Shots ().Length);
 	}
 
