@@ -485,11 +485,10 @@ public class BikeControl : MonoBehaviour
 					Network.RemoveRPCs (networkView.viewID.owner);
 					Debug.Log ("Killed"); 
 					((NetworkAdmin)netAdmin.GetComponent (typeof(NetworkAdmin))).UpdateRanks ();
-					if (networkView.isMine)
+					if(networkView.isMine) {
 						((MultiResult)GameObject.FindGameObjectWithTag ("MultiResult").GetComponent (typeof(MultiResult))).win = false; 
-					if(networkView.isMine)
 						endCamera.SetActive (true);
-					else if(endCamera) 
+					} else if(endCamera) 
 						endCamera.SetActive (false);
 					Network.Destroy (networkView.viewID);
 				}
