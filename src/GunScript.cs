@@ -51,7 +51,7 @@ public class GunScript : MonoBehaviour
     public NetworkAdmin adminScript;
     private GameObject myBike;
 
-    public new virtual void OnGUI()
+    public virtual void OnGUI()
     {
         // Outside multiplayer the overlay follows the local bike directly; in multiplayer only the
         // owning instance updates dontShow, so copies owned by other players keep whatever value
@@ -73,7 +73,7 @@ public class GunScript : MonoBehaviour
         }
     }
 
-    public new virtual void StopFire()
+    public virtual void StopFire()
     {
         // In multiplayer only the owning instance turns muzzles off, so effects on other players'
         // bikes are left as they are.
@@ -104,7 +104,7 @@ public class GunScript : MonoBehaviour
         }
     }
 
-    public new virtual void Fire()
+    public virtual void Fire()
     {
         if (adminScript.matchType == "Multi")
         {
@@ -175,7 +175,7 @@ public class GunScript : MonoBehaviour
         }
     }
 
-    public new virtual void Start()
+    public virtual void Start()
     {
         // platform is true only on Android and iPhone, which selects the touch path in Update.
         if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
@@ -258,7 +258,7 @@ public class GunScript : MonoBehaviour
         bikeCon = (BikeControl)body.gameObject.GetComponent(typeof(BikeControl));
     }
 
-    public new virtual void Update()
+    public virtual void Update()
     {
         // The touch buttons are hidden or shown every frame, before the early return, so they also
         // vanish while dead or paused.

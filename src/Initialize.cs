@@ -7,11 +7,11 @@ using UnityEngine;
 [Serializable]
 public class Initialize : MonoBehaviour
 {
-    public new virtual void Start()
+    public virtual void Start()
     {
     }
 
-    public new virtual void Update()
+    public virtual void Update()
     {
     }
 

@@ -19,7 +19,7 @@ public class Instantiate : MonoBehaviour
         minimumMovement = 0.05f;
     }
 
-    public new virtual void OnNetworkLoadedLevel()
+    public virtual void OnNetworkLoadedLevel()
     {
         // Mobile and other platforms spawn different prefabs, both at this object's position and
         // rotation in group 0.
@@ -35,7 +35,7 @@ public class Instantiate : MonoBehaviour
         }
     }
 
-    public new virtual bool getLevelLoaded()
+    public virtual bool getLevelLoaded()
     {
         return levelLoaded;
     }
@@ -44,19 +44,19 @@ public class Instantiate : MonoBehaviour
     /// Removes the buffered RPCs and the objects of a player who left, so players who join later do
     /// not receive them.
     /// </summary>
-    public new virtual void OnPlayerDisconnected(NetworkPlayer player)
+    public virtual void OnPlayerDisconnected(NetworkPlayer player)
     {
         Network.RemoveRPCs(player, 0);
         Network.DestroyPlayerObjects(player);
     }
 
-    public new virtual void Start()
+    public virtual void Start()
     {
         if (Network.isServer || Network.isClient)
             OnNetworkLoadedLevel();
     }
 
-    public new virtual void Update()
+    public virtual void Update()
     {
     }
 }

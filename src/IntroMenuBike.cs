@@ -9,12 +9,12 @@ public class IntroMenuBike : MonoBehaviour
 {
     public GameObject cam;
 
-    public new virtual void Start()
+    public virtual void Start()
     {
         animation.Play();
     }
 
-    public new virtual void Update()
+    public virtual void Update()
     {
         // Needs an IntroMenuGUINew on cam; the flag is set again every frame once the animation
         // has stopped.

@@ -26,7 +26,7 @@ public class IntroMenuGUI : MonoBehaviour
     public float buttonWidth;
     public float buttonHeight;
 
-    public new virtual void OnGUI()
+    public virtual void OnGUI()
     {
         if (showGUI)
         {
@@ -88,7 +88,7 @@ public class IntroMenuGUI : MonoBehaviour
         }
     }
 
-    public new virtual void Start()
+    public virtual void Start()
     {
         showGUI = true;
         buttonWidth = Screen.width / 4;
@@ -102,7 +102,7 @@ public class IntroMenuGUI : MonoBehaviour
         };
     }
 
-    public new virtual void Update()
+    public virtual void Update()
     {
     }
 }

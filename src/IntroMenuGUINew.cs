@@ -34,7 +34,7 @@ public class IntroMenuGUINew : MonoBehaviour
     private AsyncOperation async;
     public Texture loadingScreen;
 
-    public new virtual void Awake()
+    public virtual void Awake()
     {
         admin = GameObject.Find("NetworkAdmin");
         // NetworkAdmin is switched off first so that matchType can be set before it becomes
@@ -42,7 +42,7 @@ public class IntroMenuGUINew : MonoBehaviour
         admin.active = false;
     }
 
-    public new virtual void OnGUI()
+    public virtual void OnGUI()
     {
         // The buttons appear only after the splashes and the bike animation are done, which is
         // when blurEnable is set.
@@ -88,7 +88,7 @@ public class IntroMenuGUINew : MonoBehaviour
         }
     }
 
-    public new virtual void SinglePlayer()
+    public virtual void SinglePlayer()
     {
         showGUI = false;
         ((NetworkAdmin)admin.GetComponent(typeof(NetworkAdmin))).matchType = "Single";
@@ -97,7 +97,7 @@ public class IntroMenuGUINew : MonoBehaviour
         async = Application.LoadLevelAsync(1);
     }
 
-    public new virtual void Start()
+    public virtual void Start()
     {
         bikeAnim = false;
         splashActive = true;
@@ -119,7 +119,7 @@ public class IntroMenuGUINew : MonoBehaviour
         Screen.SetResolution(800, 500, true);
     }
 
-    public new virtual void Update()
+    public virtual void Update()
     {
         if (splashActive)
         {
