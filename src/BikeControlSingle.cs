@@ -305,8 +305,8 @@ public class BikeControlSingle : MonoBehaviour {
 	[RPC]
 	public void TakeDamage(NetworkViewID viewID, int amount)
 	{
-		NetworkView temp = NetworkView.Find(viewID);
-		GameObject target = temp.observed.gameObject;
+		NetworkView view = NetworkView.Find(viewID);
+		GameObject target = view.observed.gameObject;
 		
 		target.gameObject.SendMessageUpwards("ApplyDamage", amount);
 	}

@@ -18,14 +18,14 @@ public class EnemyBikeAI : MonoBehaviour {
 
     public void Awake()
     {
-        GameObject temp = GameObject.FindGameObjectWithTag("Waypoints");        //Find parent waypoint
+        GameObject waypointParent = GameObject.FindGameObjectWithTag("Waypoints");        //Find parent waypoint
 
         //Adding the children into the list
-        for (int i = 0; i < temp.transform.childCount; i++ )
+        for (int i = 0; i < waypointParent.transform.childCount; i++ )
         {
             // The children's order in the hierarchy sets the route order. Entries are appended, so
             // anything already in the list comes first.
-            waypoints.Add(temp.transform.GetChild(i).gameObject);      
+            waypoints.Add(waypointParent.transform.GetChild(i).gameObject);      
         }
     }
 

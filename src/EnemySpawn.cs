@@ -47,8 +47,8 @@ public class EnemySpawn : MonoBehaviour {
 
             // This counts every Enemy-tagged object in the scene, not only this spawner's. A
             // maxEnemy of 0 or less never spawns.
-            GameObject[] temp = GameObject.FindGameObjectsWithTag("Enemy"); //Find all the enemies currently in session
-            int amount = temp.Length;   //Current Total in Session
+            GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy"); //Find all the enemies currently in session
+            int amount = enemies.Length;   //Current Total in Session
 
             if (amount < maxEnemy)  //If the amount is less then set limit
             {

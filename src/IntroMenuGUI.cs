@@ -19,9 +19,9 @@ public class IntroMenuGUI : MonoBehaviour
     public GUISkin selectLevelSkin;
     public AsyncOperation async;
     [NonSerialized]
-    public static Rect r = new Rect(0f, 0f, Screen.width, Screen.height);
+    public static Rect menuBackground = new Rect(0f, 0f, Screen.width, Screen.height);
     [NonSerialized]
-    public static Rect s = new Rect(0f, 0f, Screen.width, Screen.height);
+    public static Rect selectLevelBackground = new Rect(0f, 0f, Screen.width, Screen.height);
     public bool showGUI;
     public float buttonWidth;
     public float buttonHeight;
@@ -31,27 +31,27 @@ public class IntroMenuGUI : MonoBehaviour
         if (showGUI)
         {
             GUI.skin = menuskin;
-            GUI.Box(r, " ");
-            Rect position1 = new Rect(Screen.width - buttonWidth * 1.25f, (Screen.height - buttonHeight) / 1.75f, buttonWidth * 0.9f, buttonHeight);
-            Rect position2 = new Rect(Screen.width - buttonWidth * 1.25f, (Screen.height - buttonHeight) / 1.45f, buttonWidth, buttonHeight);
-            Rect position3 = new Rect(Screen.width - buttonWidth * 1.25f, (Screen.height - buttonHeight) / 1.25f, buttonWidth, buttonHeight);
-            Rect position4 = new Rect(Screen.width - buttonWidth * 1.25f, (Screen.height - buttonHeight) / 1.1f, buttonWidth * 0.8f, buttonHeight);
-            GUI.DrawTexture(position1, playButton);
-            GUI.DrawTexture(position2, optionsButton);
-            GUI.DrawTexture(position3, creditButton);
-            GUI.DrawTexture(position4, exitButton);
+            GUI.Box(menuBackground, " ");
+            Rect playButtonRect = new Rect(Screen.width - buttonWidth * 1.25f, (Screen.height - buttonHeight) / 1.75f, buttonWidth * 0.9f, buttonHeight);
+            Rect optionsButtonRect = new Rect(Screen.width - buttonWidth * 1.25f, (Screen.height - buttonHeight) / 1.45f, buttonWidth, buttonHeight);
+            Rect creditButtonRect = new Rect(Screen.width - buttonWidth * 1.25f, (Screen.height - buttonHeight) / 1.25f, buttonWidth, buttonHeight);
+            Rect exitButtonRect = new Rect(Screen.width - buttonWidth * 1.25f, (Screen.height - buttonHeight) / 1.1f, buttonWidth * 0.8f, buttonHeight);
+            GUI.DrawTexture(playButtonRect, playButton);
+            GUI.DrawTexture(optionsButtonRect, optionsButton);
+            GUI.DrawTexture(creditButtonRect, creditButton);
+            GUI.DrawTexture(exitButtonRect, exitButton);
             // Mouse clicks are read directly instead of through GUI buttons, so only the drawn
             // texture areas respond.
             if (Input.GetMouseButtonDown(0))
             {
-                if (position1.Contains(Event.current.mousePosition))
+                if (playButtonRect.Contains(Event.current.mousePosition))
                 {
                     selectLevelBool = true;
                     showGUI = false;
                 }
-                else if (!position2.Contains(Event.current.mousePosition)
-                         && !position3.Contains(Event.current.mousePosition)
-                         && position4.Contains(Event.current.mousePosition))
+                else if (!optionsButtonRect.Contains(Event.current.mousePosition)
+                         && !creditButtonRect.Contains(Event.current.mousePosition)
+                         && exitButtonRect.Contains(Event.current.mousePosition))
                 {
                     Application.Quit();
                 }
@@ -60,7 +60,7 @@ public class IntroMenuGUI : MonoBehaviour
         else if (selectLevelBool)
         {
             GUI.skin = selectLevelSkin;
-            GUI.Box(s, " ");
+            GUI.Box(selectLevelBackground, " ");
             // Button i loads scene i+1, so the build must hold scenes 1 to 3 in the order of
             // levelNames.
             if (GUI.Button(new Rect(buttonWidth / 2, (Screen.height - buttonHeight) / 2.1f, buttonWidth * 0.9f, buttonHeight), levelNames[0]))

@@ -426,7 +426,7 @@ public class NetworkAdmin : MonoBehaviour{
 		showInitialGUI = false;
 		initialCam.active = false;
 		
-		GameObject temp = GameObject.Find("SpawnParent");
+		GameObject spawnParent = GameObject.Find("SpawnParent");
 		rank = playerInfo.Count;
 		spCount = 0;
 		foreach (string name in playerInfo.Keys)
@@ -437,7 +437,7 @@ public class NetworkAdmin : MonoBehaviour{
 			}
 			spCount++;
 		}
-		spawn = temp.transform.GetChild(spCount).transform;
+		spawn = spawnParent.transform.GetChild(spCount).transform;
 		Transform pc = Network.Instantiate(avatar0, spawn.position,spawn.rotation, 0) as Transform;
 		Player = pc.gameObject;
 	}

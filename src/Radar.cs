@@ -43,16 +43,16 @@ public class Radar : MonoBehaviour
 
 	public void drawBlip(GameObject go, object aTexture)
 	{
-		Vector3 blipPosition = centerObject.position;
-		Vector3 fwd = go.transform.position;
+		Vector3 centerPosition = centerObject.position;
+		Vector3 blipPosition = go.transform.position;
 
-		float dist = Vector3.Distance(blipPosition, fwd);
+		float dist = Vector3.Distance(centerPosition, blipPosition);
 		// Only riders within 200 world units are shown. At mapScale 0.3 that is at most 60 pixels
 		// from the centre.
 		if (dist <= 200)
 		{
-			float dx = blipPosition.x - fwd.x;
-			float dz = blipPosition.z - fwd.z;
+			float dx = centerPosition.x - blipPosition.x;
+			float dz = centerPosition.z - blipPosition.z;
 
 			// Subtracting our own yaw keeps the radar heading-up, so ahead is always drawn at the
 			// top.
