@@ -227,7 +227,7 @@ public class BikeControl : MonoBehaviour
 		curDeadTimer = 0;
 		dead = false;
 	
-		rigidbody.centerOfMass = rigidbody.centerOfMass = new Vector3 (rigidbody.centerOfMass.x, comY, rigidbody.centerOfMass.z);
+		rigidbody.centerOfMass = new Vector3 (rigidbody.centerOfMass.x, comY, rigidbody.centerOfMass.z);
 
 		rigidbody.sleepAngularVelocity = 0;
 		rigidbody.sleepVelocity = 0;
@@ -235,7 +235,7 @@ public class BikeControl : MonoBehaviour
 		timer = 0; 
 
 		health = multiHealth;
-		this.healthBar.transform.localScale = this.healthBar.transform.localScale = new Vector3 (healthBar.transform.localScale.x, health / (multiHealth * 2), healthBar.transform.localScale.z);
+		this.healthBar.transform.localScale = new Vector3 (healthBar.transform.localScale.x, health / (multiHealth * 2), healthBar.transform.localScale.z);
 		destructionParticle.active = false;
 
 		netAdmin = GameObject.Find ("NetworkAdmin");
@@ -268,7 +268,7 @@ public class BikeControl : MonoBehaviour
 	
 	void FixedUpdate ()
 	{
-		rigidbody.centerOfMass = rigidbody.centerOfMass = new Vector3 (rigidbody.centerOfMass.x, comY, rigidbody.centerOfMass.z);
+		rigidbody.centerOfMass = new Vector3 (rigidbody.centerOfMass.x, comY, rigidbody.centerOfMass.z);
 		if (!gameOver) {
 			if (UIBoolsLevel1 [0]) {
 				if (!audio.isPlaying) {
@@ -302,9 +302,9 @@ public class BikeControl : MonoBehaviour
 
 				if (rigidbody.velocity.magnitude < 15) {
 					if (tempFwheelTor >= 0) {
-						transform.Rotate ((0), 80 * stuckRotation * Time.deltaTime, 0); 
+						transform.Rotate (0, 80 * stuckRotation * Time.deltaTime, 0); 
 					} else {
-						transform.Rotate ((0), -80 * stuckRotation * Time.deltaTime, 0); 
+						transform.Rotate (0, -80 * stuckRotation * Time.deltaTime, 0); 
 					}
 				}
 				speedBargui.transform.localScale = new Vector3 (
@@ -375,7 +375,7 @@ public class BikeControl : MonoBehaviour
 							tempStAng = 1;
 						}
 				
-						tempFsteerAngle = 1.0f / tempStAng * 7.5f * steerAng * joystickCntrl.position.x * 1;
+						tempFsteerAngle = 1.0f / tempStAng * 7.5f * steerAng * joystickCntrl.position.x;
 						tempFwheelTor = torqueVal * joystickCntrl.position.y;
 						tempRwheelTor = torqueVal * joystickCntrl.position.y;
 						stuckRotation = joystickCntrl.position.x; 
@@ -387,7 +387,7 @@ public class BikeControl : MonoBehaviour
 							tempStAng = 1;
 						}
 				
-						tempFsteerAngle = 1.0f / tempStAng * 7.5f * steerAng * Input.GetAxis ("Horizontal") * 1;
+						tempFsteerAngle = 1.0f / tempStAng * 7.5f * steerAng * Input.GetAxis ("Horizontal");
 						tempRwheelTor = Input.GetAxis ("Vertical") * torqueVal;
 					
 						if (Input.GetAxis ("Vertical") < 0) {
@@ -452,7 +452,7 @@ public class BikeControl : MonoBehaviour
 							tempStAng = 1;
 						}
 				
-						tempFsteerAngle = 1.0f / tempStAng * 7.5f * steerAng * joystickCntrl.position.x * 1;
+						tempFsteerAngle = 1.0f / tempStAng * 7.5f * steerAng * joystickCntrl.position.x;
 						tempFwheelTor = torqueVal * joystickCntrl.position.y;
 						tempRwheelTor = torqueVal * joystickCntrl.position.y;
 						stuckRotation = joystickCntrl.position.x; 
@@ -464,7 +464,7 @@ public class BikeControl : MonoBehaviour
 							tempStAng = 1;
 						}
 				
-						tempFsteerAngle = 1.0f / tempStAng * 7.5f * steerAng * Input.GetAxis ("Horizontal") * 1;
+						tempFsteerAngle = 1.0f / tempStAng * 7.5f * steerAng * Input.GetAxis ("Horizontal");
 						tempRwheelTor = Input.GetAxis ("Vertical") * torqueVal;
 					
 						if (Input.GetAxis ("Vertical") < 0) {
@@ -532,14 +532,14 @@ public class BikeControl : MonoBehaviour
 	{
 		NetworkView view = NetworkView.Find (viewID);
 		GameObject player = view.observed.gameObject;
-		player.gameObject.SendMessageUpwards ("ApplyDamage", amount);
+		player.SendMessageUpwards ("ApplyDamage", amount);
 	}
 
 	public void ApplyDamage (float amount)
 	{
 		if (health > 0)
 			health -= amount;
-		this.healthBar.transform.localScale = this.healthBar.transform.localScale = new Vector3 (healthBar.transform.localScale.x, health / (multiHealth * 2), healthBar.transform.localScale.z);
+		this.healthBar.transform.localScale = new Vector3 (healthBar.transform.localScale.x, health / (multiHealth * 2), healthBar.transform.localScale.z);
 		healthBargui.transform.localScale = new Vector3 (healthBargui.transform.localScale.x, totalHealth * health / multiHealth, healthBargui.transform.localScale.z);
 		healthBargui.renderer.material.mainTextureScale = new Vector2 (1, health * (1 / multiHealth));
 		if (health <= 0 && !dead) {

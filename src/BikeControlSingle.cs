@@ -308,7 +308,7 @@ public class BikeControlSingle : MonoBehaviour {
 		NetworkView view = NetworkView.Find(viewID);
 		GameObject target = view.observed.gameObject;
 		
-		target.gameObject.SendMessageUpwards("ApplyDamage", amount);
+		target.SendMessageUpwards("ApplyDamage", amount);
 	}
 	
 	public void ApplyDamage(int amount)

@@ -27,7 +27,7 @@ public class FinishLine : MonoBehaviour {
                 // Row y is (height / 3 + buttonHeight) * (i + 1) * 0.4. For height 1000
                 // (buttonHeight 100) that is 433 * 0.4 = 173.2 per row. finishPosition must hold
                 // totalPlayerNumber entries.
-                GUI.Label(new Rect(((Screen.width / 2.5f) - buttonWidth) * 2.25f, ((Screen.height / 3) + buttonHeight) * (i + 1) * 0.4f, buttonWidth * 0.9f, buttonHeight), (i + 1).ToString() + ": " + finishPosition[i].name.ToString()); //Creating the list
+                GUI.Label(new Rect(((Screen.width / 2.5f) - buttonWidth) * 2.25f, ((Screen.height / 3) + buttonHeight) * (i + 1) * 0.4f, buttonWidth * 0.9f, buttonHeight), (i + 1).ToString() + ": " + finishPosition[i].name); //Creating the list
                 distance += buttonHeight;   //Add to distance to place button
             }
 

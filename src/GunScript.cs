@@ -81,25 +81,19 @@ public class GunScript : MonoBehaviour
         {
             if (body.gameObject.networkView.isMine)
             {
-                int index = 0;
-                GameObject[] gameObjectArray = curMuzzle;
-                int length = gameObjectArray.Length;
-                for (; index < length; ++index)
+                for (int index = 0; index < curMuzzle.Length; ++index)
                 {
-                    gameObjectArray[index].SetActive(false);
-                    gameObjectArray[index].particleEmitter.emit = false;
+                    curMuzzle[index].SetActive(false);
+                    curMuzzle[index].particleEmitter.emit = false;
                 }
             }
         }
         else
         {
-            int index = 0;
-            GameObject[] gameObjectArray = curMuzzle;
-            int length = gameObjectArray.Length;
-            for (; index < length; ++index)
+            for (int index = 0; index < curMuzzle.Length; ++index)
             {
-                gameObjectArray[index].SetActive(false);
-                gameObjectArray[index].particleEmitter.emit = false;
+                curMuzzle[index].SetActive(false);
+                curMuzzle[index].particleEmitter.emit = false;
             }
         }
     }
@@ -112,13 +106,10 @@ public class GunScript : MonoBehaviour
             // bike never fires locally.
             if (!body.gameObject.networkView.isMine || fireTimer <= bulletTimers[selWeapon])
                 return;
-            int index1 = 0;
-            GameObject[] gameObjectArray1 = curMuzzle;
-            int length1 = gameObjectArray1.Length;
-            for (; index1 < length1; ++index1)
+            for (int index = 0; index < curMuzzle.Length; ++index)
             {
-                gameObjectArray1[index1].SetActive(true);
-                gameObjectArray1[index1].particleEmitter.Emit();
+                curMuzzle[index].SetActive(true);
+                curMuzzle[index].particleEmitter.Emit();
             }
             // The clip is restarted only once it has finished, so holding fire does not restart it
             // every frame.
@@ -127,50 +118,37 @@ public class GunScript : MonoBehaviour
                 audio.pitch = 0.75f;
                 audio.Play();
             }
-            int index2 = 0;
-            for (; index2 < selGun.Length; ++index2)
+            for (int index = 0; index < selGun.Length; ++index)
             {
-                if (selGun[index2].animation)
-                    selGun[index2].animation.Play();
+                if (selGun[index].animation)
+                    selGun[index].animation.Play();
             }
             // Each spawn point must carry a PlayerAttack component, since the cast result is used
             // without a check.
-            IEnumerator enumerator = bulletSpawn.GetEnumerator();
-            while (enumerator.MoveNext())
-            {
-                Transform current = (Transform)enumerator.Current;
+            foreach (Transform current in bulletSpawn)
                 ((PlayerAttack)current.gameObject.GetComponent("PlayerAttack")).Fire();
-            }
             // Resetting to zero starts the cooldown for the next shot.
             fireTimer = 0;
         }
         else if (fireTimer > bulletTimers[selWeapon])
         {
-            int index1 = 0;
-            GameObject[] gameObjectArray = curMuzzle;
-            int length = gameObjectArray.Length;
-            for (; index1 < length; ++index1)
+            for (int index = 0; index < curMuzzle.Length; ++index)
             {
-                gameObjectArray[index1].SetActive(true);
-                gameObjectArray[index1].particleEmitter.Emit();
+                curMuzzle[index].SetActive(true);
+                curMuzzle[index].particleEmitter.Emit();
             }
             if (!audio.isPlaying)
             {
                 audio.pitch = 0.75f;
                 audio.Play();
             }
-            int index2 = 0;
-            for (; index2 < selGun.Length; ++index2)
+            for (int index = 0; index < selGun.Length; ++index)
             {
-                if (selGun[index2].animation)
-                    selGun[index2].animation.Play();
+                if (selGun[index].animation)
+                    selGun[index].animation.Play();
             }
-            IEnumerator enumerator = bulletSpawn.GetEnumerator();
-            while (enumerator.MoveNext())
-            {
-                Transform current = (Transform)enumerator.Current;
+            foreach (Transform current in bulletSpawn)
                 ((PlayerAttack)current.gameObject.GetComponent("PlayerAttack")).Fire();
-            }
             fireTimer = 0;
         }
     }
@@ -209,12 +187,9 @@ public class GunScript : MonoBehaviour
         {
             selGun[0] = gun[0];
             selGun[1] = gun[1];
-            int index = 0;
-            GameObject[] gameObjectArray = gun;
-            int length = gameObjectArray.Length;
             // Every gun is switched off first, so only the selected pair stays visible.
-            for (; index < length; ++index)
-                gameObjectArray[index].SetActive(false);
+            for (int index = 0; index < gun.Length; ++index)
+                gun[index].SetActive(false);
             gun[0].SetActive(true);
             gun[1].SetActive(true);
             ((PlayerAttack)bulletSpawn[0].gameObject.GetComponent(typeof(PlayerAttack))).selBul = 0;
@@ -226,11 +201,8 @@ public class GunScript : MonoBehaviour
         {
             selGun[0] = gun[2];
             selGun[1] = gun[3];
-            int index = 0;
-            GameObject[] gameObjectArray = gun;
-            int length = gameObjectArray.Length;
-            for (; index < length; ++index)
-                gameObjectArray[index].SetActive(false);
+            for (int index = 0; index < gun.Length; ++index)
+                gun[index].SetActive(false);
             gun[2].SetActive(true);
             gun[3].SetActive(true);
             ((PlayerAttack)bulletSpawn[0].gameObject.GetComponent(typeof(PlayerAttack))).selBul = 1;
@@ -242,11 +214,8 @@ public class GunScript : MonoBehaviour
         {
             selGun[0] = gun[4];
             selGun[1] = gun[5];
-            int index = 0;
-            GameObject[] gameObjectArray = gun;
-            int length = gameObjectArray.Length;
-            for (; index < length; ++index)
-                gameObjectArray[index].SetActive(false);
+            for (int index = 0; index < gun.Length; ++index)
+                gun[index].SetActive(false);
             gun[4].SetActive(true);
             gun[5].SetActive(true);
             ((PlayerAttack)bulletSpawn[0].gameObject.GetComponent(typeof(PlayerAttack))).selBul = 2;

@@ -25,12 +25,12 @@ public class Instantiate : MonoBehaviour
         // rotation in group 0.
         if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
         {
-            if ((Transform)Network.Instantiate(playerSpawn, transform.position, transform.rotation, 0))
+            if (Network.Instantiate(playerSpawn, transform.position, transform.rotation, 0))
                 levelLoaded = true;
         }
         else if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            if ((Transform)Network.Instantiate(playerSpawnAndroid, transform.position, transform.rotation, 0))
+            if (Network.Instantiate(playerSpawnAndroid, transform.position, transform.rotation, 0))
                 levelLoaded = true;
         }
     }

@@ -51,16 +51,16 @@ public class IntroMenuGUINew : MonoBehaviour
             Rect screenRect = new Rect(0f, 0f, Screen.width, Screen.height);
             GUI.skin = menuskin;
             GUILayout.BeginArea(new Rect(Screen.width * 0.2f, Screen.height * 0.3f, Screen.width * 0.6f, Screen.height * 0.4f));
-            GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+            GUILayout.BeginHorizontal();
             GUILayout.FlexibleSpace();
             if (GUILayout.Button("Singleplayer"))
                 SinglePlayer();
             GUILayout.FlexibleSpace();
             GUILayout.EndHorizontal();
             GUILayout.FlexibleSpace();
-            GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+            GUILayout.BeginHorizontal();
             GUILayout.FlexibleSpace();
-            if (GUILayout.Button("Multiplayer", new GUILayoutOption[0]))
+            if (GUILayout.Button("Multiplayer"))
             {
                 showGUI = false;
                 // Multiplayer turns the admin on before setting matchType, and loads no level
@@ -71,9 +71,9 @@ public class IntroMenuGUINew : MonoBehaviour
             GUILayout.FlexibleSpace();
             GUILayout.EndHorizontal();
             GUILayout.FlexibleSpace();
-            GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+            GUILayout.BeginHorizontal();
             GUILayout.FlexibleSpace();
-            if (GUILayout.Button("Exit", new GUILayoutOption[0]))
+            if (GUILayout.Button("Exit"))
                 Application.Quit();
             GUILayout.FlexibleSpace();
             GUILayout.EndHorizontal();

@@ -112,8 +112,8 @@ public class MainNetAdmin : MonoBehaviour
 		Transform playerClone;
 		// Network.Instantiate with group 0 spawns on all peers; the avatar's rotation is used, not
 		// the spawn point's.
-		playerClone = ((Network.Instantiate (avatar0, spawn.position, avatar0.rotation, 0)) as Transform);
-		Player = (playerClone as Transform).gameObject;
+		playerClone = Network.Instantiate (avatar0, spawn.position, avatar0.rotation, 0) as Transform;
+		Player = playerClone.gameObject;
 		// The menu camera is turned off once the avatar exists.
 		initialCam.active = false;
 	}

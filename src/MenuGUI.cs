@@ -91,7 +91,7 @@ public class MenuGUI : MonoBehaviour
 		buttonHeight = Screen.height / 9;
 		// Fixed names replace any values set in the Inspector, and must keep three entries for the
 		// level buttons.
-		levelNames = ((UnityScript.Lang.Array)new UnityScript.Lang.Array (new object[] {
+		levelNames = (new UnityScript.Lang.Array (new object[] {
 			"Practice",
 			"Citystreets",
 			"Mountain Drift"

@@ -354,7 +354,7 @@ public class NetworkAdmin : MonoBehaviour{
 	public virtual void  playerRankServer ( string id  ){
 		string rankPos = "#"+rank;
 		Debug.Log(playerInfo[id]+rankPos);
-		playerInfo[id] = playerInfo[id]+rankPos.ToString();
+		playerInfo[id] = playerInfo[id]+rankPos;
 		rank--;
 		networkView.RPC("ClientRank",RPCMode.Others, SerializePlayerInfo(playerInfo));
 		UpdateRanks();
@@ -365,14 +365,13 @@ public class NetworkAdmin : MonoBehaviour{
 	[RPC]public virtual void  playerRank ( string id  ){
 		string rankPos = "#"+rank;
 		Debug.Log (playerInfo[id]);
-		playerInfo[id] = playerInfo[id]+rankPos.ToString();
+		playerInfo[id] = playerInfo[id]+rankPos;
 		rank--;
 		networkView.RPC("ClientRank",RPCMode.Others, SerializePlayerInfo(playerInfo));
 		UpdateRanks();	
 	}
 	[RPC]public virtual void  ClientRank ( string data  ){
 		if (Network.isClient){
-			playerInfo = new Hashtable();
 			playerInfo = DeserializePlayerInfo(data);
 		}
 		
@@ -421,7 +420,6 @@ public class NetworkAdmin : MonoBehaviour{
 	}
 	
 	public virtual void  StartGame ( string pinfo  ){
-		playerInfo = new Hashtable();
 		playerInfo = DeserializePlayerInfo(pinfo);
 		showInitialGUI = false;
 		initialCam.active = false;
@@ -437,7 +435,7 @@ public class NetworkAdmin : MonoBehaviour{
 			}
 			spCount++;
 		}
-		spawn = spawnParent.transform.GetChild(spCount).transform;
+		spawn = spawnParent.transform.GetChild(spCount);
 		Transform pc = Network.Instantiate(avatar0, spawn.position,spawn.rotation, 0) as Transform;
 		Player = pc.gameObject;
 	}

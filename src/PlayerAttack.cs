@@ -18,9 +18,8 @@ public class PlayerAttack : MonoBehaviour{
 		Rigidbody insObj;
 		if (admin.matchType == "Multi"){
 			if (par.networkView.isMine){
-						Rigidbody instantiatedObject = null;
-							instantiatedObject = Network.Instantiate(bullet[selBul], transform.position, transform.rotation, 0) as Rigidbody;
-						par = (transform.parent.parent).gameObject;
+						Rigidbody instantiatedObject = Network.Instantiate(bullet[selBul], transform.position, transform.rotation, 0) as Rigidbody;
+						par = transform.parent.parent.gameObject;
 						(instantiatedObject.gameObject.GetComponent(typeof(Bullet)) as Bullet).parent = par; 
 						speed = (instantiatedObject.gameObject.GetComponent(typeof(Bullet)) as Bullet).speed;
 						instantiatedObject.AddForce(transform.forward * speed);

@@ -21,9 +21,6 @@ public class Radar : MonoBehaviour
 		bX = centerObject.transform.position.x * mapScale;
 		bY = centerObject.transform.position.z * mapScale;
 
-		bX = centerObject.transform.position.x * mapScale;
-		bY = centerObject.transform.position.z * mapScale;
-
 		GUI.Box(new Rect(mapCenter.x - mapSize / 2, mapCenter.y - mapSize / 2, mapSize, mapSize), string.Empty);
 		DrawBlipsForEnemies();
 	}

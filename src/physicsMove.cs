@@ -24,9 +24,7 @@ public class physicsMove : MonoBehaviour
 			transform.rigidbody.velocity = moveDir * 5;
 			float tempY = transform.localRotation.y + Input.GetAxis("Horizontal") * 0.08f;
 
-			Quaternion temp = transform.localRotation;
-			Quaternion tempQ;
-			tempQ = temp;
+			Quaternion tempQ = transform.localRotation;
 			// This edits the quaternion's raw y component, not an angle, by up to 0.08 per frame.
 			tempQ.y = tempY;
 			transform.localRotation = tempQ;
