@@ -94,7 +94,7 @@ public abstract class SceneTest
 		return bike;
 	}
 
-	// the bike's guns as W1 describes them: GunScript three levels below the bike, spawn points two
+	// the bike's guns: GunScript three levels below the bike, spawn points two
 	protected static GunScript Guns (BikeControl bike)
 	{
 		GameObject gun = Make ("Gun", Make ("Mount", Make ("Turret", bike.gameObject)));
